@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Web;
 using Elmah;
-using PelneTo.Model;
 using System.Data.Entity;
 
 namespace PelneTo.Screens

@@ -1,4 +1,3 @@
-using PelneTo.Data;
 using System;
 using System.Data;
 using System.Linq;

@@ -25,7 +25,7 @@ namespace PelneTo.Screens
         protected void LogOut_Click(object sender, EventArgs e)
         {
             Session.Clear();
-            Response.Redirect("LogIn.aspx");
+            Response.Redirect("Login.aspx");
         }
 
         protected void toEmployees_Click(object sender, EventArgs e)

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using PelneTo.Models;
 using Elmah;
 using System.Configuration;
 using System.Data;

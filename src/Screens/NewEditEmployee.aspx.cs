@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Elmah;
-using PelneTo.Models;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,4 +1,3 @@
-using PelneTo.App_Start;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,6 @@ using System.Data.Sql;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using EntityFramework3_5;
 using System.Web.Security;
 namespace PelneTo.Screens
 {
