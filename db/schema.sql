@@ -19,6 +19,7 @@ CREATE TABLE [dbo].[Tbl_Customers] (
     [PriceList] nvarchar(50) NULL
 )
 GO
+-- Deleting a customer (Contacts) removes its Home and Work addresses with it.
 CREATE TABLE [dbo].[Tbl_Address] (
     [AddressID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [CustomerID] int NOT NULL,
@@ -108,6 +109,11 @@ CREATE TABLE [dbo].[Tbl_ProductPriceHistory] (
     CONSTRAINT [FK_Tbl_ProductPriceHistory_Tbl_Products] FOREIGN KEY ([ItemNo]) REFERENCES [dbo].[Tbl_Products] ([ID])
 )
 GO
+-- PhysicalAmount = stock on hand, worked out by the database (the pages only read it):
+-- received + transferred in - transferred out - sold + adjusted (stock adjustments are signed,
+-- loans take QtyAdjust down and returns put it back). QtyInTransit (released production not yet
+-- received) and QtyReservedForSale (customer orders) are not part of it: the pages subtract the
+-- reservation themselves where they need free stock.
 CREATE TABLE [dbo].[Tbl_Inventory] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [WarehouseID] int NULL,
@@ -163,6 +169,8 @@ CREATE TABLE [dbo].[Tbl_ProductionOrderHeader] (
     CONSTRAINT [FK_Tbl_ProductionOrderHeader_Tbl_Warehouse] FOREIGN KEY ([WarehouseID]) REFERENCES [dbo].[Tbl_Warehouse] ([ID])
 )
 GO
+-- One FK on HeaderID; both navigations of the EF model (Tbl_ProductionOrderHeader and
+-- Tbl_ProductionOrderHeader1) use it.
 CREATE TABLE [dbo].[Tbl_ProductionOrderDetail] (
     [DetailID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [HeaderID] int NOT NULL,
@@ -185,6 +193,7 @@ CREATE TABLE [dbo].[Tbl_ReceivingHeader] (
     [EmployeeID] int NOT NULL
 )
 GO
+-- No FK on ProductionOrderNumber: AddEditReceiving writes 0 when no production order is chosen.
 CREATE TABLE [dbo].[Tbl_ReceivingDetail] (
     [ID] int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [HeaderID] int NOT NULL,
@@ -240,6 +249,8 @@ CREATE TABLE [dbo].[Tbl_TransferDetail] (
     CONSTRAINT [FK_Tbl_TransferDetail_Tbl_TransferHeader] FOREIGN KEY ([HeaderID]) REFERENCES [dbo].[Tbl_TransferHeader] ([ID])
 )
 GO
+-- Payment types and statuses have fixed IDs (no IDENTITY): 0 is the 'Select ...' row the sales
+-- pages' drop-downs reset to.
 CREATE TABLE [dbo].[Tbl_PaymentType] (
     [PaymentTypeID] int NOT NULL PRIMARY KEY,
     [TypeDescription] nvarchar(100) NULL

@@ -35,12 +35,12 @@ public sealed class Browser(string baseUrl)
     }
 
     /// <summary>Clicks a postback link (javascript:__doPostBack('target','argument')) found by its text within the page.</summary>
-    public Page ClickLink(Page page, string text, string? within = null)
+    public Page ClickLink(Page page, string text, string? within = null, Dictionary<string, string?>? fields = null, int nth = 0)
     {
         var scope = within == null ? page.Doc.DocumentElement : page.Doc.GetElementById(within)!;
-        var link = scope.QuerySelectorAll("a").First(a => a.TextContent.Trim() == text);
+        var link = scope.QuerySelectorAll("a").Where(a => a.TextContent.Trim() == text).ElementAt(nth);
         var m = Regex.Match(WebUtility.HtmlDecode(link.GetAttribute("href") ?? ""), @"__doPostBack\('([^']*)','([^']*)'\)");
-        return Post(page, eventTarget: m.Groups[1].Value, eventArgument: m.Groups[2].Value);
+        return Post(page, fields: fields, eventTarget: m.Groups[1].Value, eventArgument: m.Groups[2].Value);
     }
 
     Page Read(HttpResponseMessage response)
@@ -98,7 +98,7 @@ public sealed class Page
                     break;
                 case ("select", _):
                     var options = e.QuerySelectorAll("option");
-                    var chosen = options.FirstOrDefault(o => o.HasAttribute("selected")) ?? options.FirstOrDefault();
+                    var chosen = options.FirstOrDefault(o => o.HasAttribute("selected")) ?? (e.HasAttribute("multiple") ? null : options.FirstOrDefault());
                     if (chosen != null) values[name] = chosen.GetAttribute("value") ?? chosen.TextContent;
                     break;
                 case ("textarea", _): values[name] = e.TextContent; break;

@@ -139,6 +139,7 @@ static class TSql
                         break;
                     }
                 case "SELECT": Top(t, i); break;
+                case "ORDER" when Up(t, n) == "BY": OrderBy(t, i); break;
             }
         }
         for (int i = 0; i < t.Count; i++)
@@ -166,6 +167,29 @@ static class TSql
             if (t[e].Text == "(") d++;
             else if ((t[e].Text == ")" && d-- == 0) || (t[e].Text == ";" && d == 0)) break;
         t[e - 1].After += " LIMIT " + n;
+    }
+
+    // ORDER BY name where the select list has X.name unaliased: SQL Server sorts by that column, SQLite finds name ambiguous
+    // between the joined tables; name becomes X.name.
+    static void OrderBy(List<Tok> t, int order)
+    {
+        int s = order, d = 0;
+        for (; s >= 0 && !(d == 0 && t[s].Up == "SELECT"); s--) d += t[s].Text == ")" ? 1 : t[s].Text == "(" ? -1 : 0;
+        var qualified = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        int first = Up(t, Next(t, s)) is "DISTINCT" or "ALL" ? Next(t, Next(t, s)) : Next(t, s);
+        for (int i = first, a = i; s >= 0 && i < order; i++)
+            if (t[i].Text == "(") d++;
+            else if (t[i].Text == ")") d--;
+            else if (d == 0 && t[i].Up is "," or "FROM")
+            {
+                int x = Prev(t, i), dot = Prev(t, x), q = Prev(t, dot);
+                if (t[x].Kind == 'w' && t[dot].Text == "." && q >= a && t[q].Kind == 'w' && Prev(t, q) < a) qualified.TryAdd(t[x].Name, t[q].Text + ".");
+                if (t[i].Up == "FROM") break;
+                a = Next(t, i);
+            }
+        for (int i = Next(t, Next(t, order)); i < t.Count && t[i].Text != ")"; i = Next(t, i))
+            if (t[i].Kind == 'w' && Up(t, Prev(t, i)) is "BY" or "," && Up(t, Next(t, i)) != "." && qualified.TryGetValue(t[i].Name, out var q))
+                t[i].Text = q + t[i].Text;
     }
 
     static bool Operand(Tok k) => k.Kind is 's' or 'n' || k.Text == ")" || (k.Kind == 'w' && k.Up is not
