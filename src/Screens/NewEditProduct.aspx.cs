@@ -559,6 +559,7 @@ namespace PelneTo.Screens
 
                         //get the ID
                         passedID = prod.ID;
+                        HiddenProductID.Value = passedID.ToString();
 
                         //load the price history
                         LoadPriceHistoryGrid(passedID);
@@ -641,6 +642,7 @@ namespace PelneTo.Screens
 
                     // Reads ContentLength bytes in a single call into a buffer sized to the
                     // upload.
+                    File.InputStream.Position = 0;
                     File.InputStream.Read(Imagebytes, 0, File.ContentLength);
 
 

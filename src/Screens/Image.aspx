@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Image.cs" Inherits="PelneTo.Screens.Image" %>

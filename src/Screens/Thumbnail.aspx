@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Thumbnail.cs" Inherits="PelneTo.Screens.Thumbnail" %>
