@@ -57,11 +57,9 @@ namespace PelneTo.Screens
                 Response.Redirect("Login.aspx",true);
             }
 
-            // This runs on every request, postbacks included, so the first warehouse in the list
-            // is always the one used, whatever the user picked.
-            dd_Warehouse.SelectedIndex = 0;
             if (!Page.IsPostBack)
             {
+                dd_Warehouse.SelectedIndex = 0;
                 // A page opened without an ID query value starts a new receipt; an ID above zero
                 // loads the lines already saved under that header.
                 passedID = -1;

@@ -485,10 +485,16 @@ namespace PelneTo.Screens
 
             BindHeaderGrid();
         }
+        protected void ProductionHeaderGrid_DataBound(object sender, EventArgs e)
+        {
+            // Paging and sorting rebind the grid after their handlers, and on Mono the rows are in
+            // Rows only once binding ends, so the button states are set again here.
+            CanBeReleased();
+        }
         protected void ProductionHeaderGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            // Runs during each row's binding over the rows added so far; BindHeaderGrid runs it
-            // again once all rows exist.
+            // Runs during each row's binding over the rows added so far; the DataBound handler
+            // runs it again once all rows exist.
             CanBeReleased();
             string headertext = "";
             for (int i = 0; i < e.Row.Cells.Count; i++)

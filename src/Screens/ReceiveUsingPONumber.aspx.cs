@@ -60,7 +60,33 @@ namespace PelneTo.Screens
         }
         protected void btn_AddItem_Click(object sender, EventArgs e)
         {
-
+            try
+            {
+                // Lists the chosen order's lines, at the product's wholesale price, in the column
+                // order of MakeDataTable.
+                table.Rows.Clear();
+                using (SqlConnection con = new SqlConnection(WebConfigurationManager.AppSettings["myConnectionString"]))
+                {
+                    SqlCommand cmd = new SqlCommand("SELECT D.HeaderID, D.ItemNo, D.Code, D.Description, D.QuantityOrdered, P.WholeSalePrice FROM Tbl_ProductionOrderDetail D LEFT JOIN Tbl_Products P ON D.ItemNo = P.ID WHERE D.HeaderID=@HeaderID", con);
+                    cmd.Parameters.AddWithValue("@HeaderID", int.Parse(DDProductionOrderNumber.SelectedValue));
+                    con.Open();
+                    SqlDataReader reader = cmd.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        int quantity = reader["QuantityOrdered"] == DBNull.Value ? 0 : Convert.ToInt32(reader["QuantityOrdered"]);
+                        decimal unitcost = reader["WholeSalePrice"] == DBNull.Value ? 0.0m : Convert.ToDecimal(reader["WholeSalePrice"]);
+                        table.Rows.Add(reader["HeaderID"], reader["ItemNo"], reader["Code"], reader["Description"], quantity, unitcost, quantity * unitcost);
+                    }
+                }
+                DetailsGrid.DataSource = table;
+                DetailsGrid.DataBind();
+            }
+            catch (Exception a)
+            {
+                Trace.Write("Error", "**Exception  in  btn_AddItem_Click()**", a);
+                ErrorSignal.FromCurrentContext().Raise(a);
+                ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error adding items');", true);
+            }
         }
        
         protected void DetailsGrid_Sorting(object sender, GridViewSortEventArgs e)
