@@ -460,7 +460,7 @@ namespace PelneTo.Screens
                 message.Subject = subject;
                 message.Body = body;
 
-                client = new SmtpClient("smtp.gmail.com", 587);
+                client = new SmtpClient();
                 client.UseDefaultCredentials = false;
                 credentials = new NetworkCredential("order.sender@mail.example", "<EMAIL_PASSWORD>");
                 client.Credentials = credentials;
