@@ -39,7 +39,13 @@ public class LoansTests(AppFixture app)
         page = AddLine(b, page, s.Warehouse, s.Code1, 11);
         Assert.Equal("Entered quantity is not available in selected Warehouse", page.Alert);
 
+        var other = app.Admin();
+        var late = other.Post(other.Get("NewLoan.aspx"), fields: new() { ["dd_Customer"] = s.Customer }, eventTarget: "dd_Customer");
+        late = AddLine(other, late, s.Warehouse, s.Code2, 1);
+
         var loan = MakeLoan(b, s);
+        late = other.Post(late, "btnCompleteLoan", new() { ["TxtLoanDate"] = "2026-12-02" });
+        Assert.Equal($"Quantity Requested for Item \\u0027{s.Code2}\\u0027 is more than Physical Amount in Warehouse,Cant Make a Sale ", late.Alert);
         Assert.Equal(2L, app.Scalar("SELECT COUNT(*) FROM Tbl_LoanDetail WHERE HeaderID = @h AND Status = 'SentOnLoan'", ("@h", loan)));
         Assert.Equal(80m, Convert.ToDecimal(app.Scalar("SELECT TotalCost FROM Tbl_LoanDetail WHERE HeaderID = @h AND Code = @c", ("@h", loan), ("@c", s.Code1))));
         Assert.Equal(6L, app.Inventory("PhysicalAmount", s.Code1, s.Warehouse));

@@ -387,7 +387,7 @@ namespace PelneTo.Screens
                                 else
                                 {
                                     var msg = "Quantity Requested for Item '" + code + "' is more than Physical Amount in Warehouse,Cant Make a Sale";
-                                    ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('" + msg + " ');", true);
+                                    ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('" + HttpUtility.JavaScriptStringEncode(msg) + " ');", true);
                                     return;
                                 }
                             }

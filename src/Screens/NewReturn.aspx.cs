@@ -475,7 +475,7 @@ namespace PelneTo.Screens
                                     else
                                     {
                                         string msgsale = "Quantity Requested for Item '" + code + "' is more than Physical Amount in Warehouse,Cant Make a Sale";
-                                        ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('" + msgsale + " ');", true);
+                                        ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('" + System.Web.HttpUtility.JavaScriptStringEncode(msgsale) + " ');", true);
                                         return;
                                     }
                                 }

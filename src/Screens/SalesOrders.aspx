@@ -24,7 +24,7 @@
         </asp:DropDownList>
         <asp:SqlDataSource ID="sds_Customer" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>" SelectCommand="SELECT ID, FirstName + ' ' + LastName AS Name FROM Tbl_Customers WHERE ID > 0 ORDER BY FirstName" />
         <asp:Button ID="Search" runat="server" Text="Search" OnClick="Search_Click" />
-        <asp:SqlDataSource ID="SQL_SaleHeader" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>"><SelectParameters></SelectParameters></asp:SqlDataSource>
+        <asp:SqlDataSource ID="SQL_SaleHeader" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>" />
         <asp:SqlDataSource ID="PaymentTypeDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>" SelectCommand="SELECT PaymentTypeID, TypeDescription FROM Tbl_PaymentType ORDER BY PaymentTypeID" />
         <asp:SqlDataSource ID="PaymentStatusDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>" SelectCommand="SELECT PaymentStatusID, StatusDescription FROM Tbl_PaymentStatus ORDER BY PaymentStatusID" />
         <asp:Panel ID="Panel2" runat="server">
@@ -48,7 +48,7 @@
                 </Columns>
             </asp:GridView>
         </asp:Panel>
-        <asp:SqlDataSource ID="SQL_SaleDetail" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>"><SelectParameters></SelectParameters></asp:SqlDataSource>
+        <asp:SqlDataSource ID="SQL_SaleDetail" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>" />
         <asp:Panel ID="Panel1" runat="server">
             <asp:GridView ID="SaleDetailGrid" runat="server" AutoGenerateColumns="false" AllowSorting="true"
                 OnSorting="SaleDetailGrid_Sorting" OnRowDataBound="SaleDetailGrid_RowDataBound">

@@ -26,7 +26,7 @@
         </asp:DropDownList>
         <asp:SqlDataSource ID="sds_Customer" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>" SelectCommand="SELECT ID, FirstName + ' ' + LastName AS Name FROM Tbl_Customers WHERE ID > 0 ORDER BY FirstName" />
         <asp:Button ID="Search" runat="server" Text="Search" OnClick="Search_Click" />
-        <asp:SqlDataSource ID="SQL_SaleDetail" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>"><SelectParameters></SelectParameters></asp:SqlDataSource>
+        <asp:SqlDataSource ID="SQL_SaleDetail" runat="server" ConnectionString="<%$ ConnectionStrings:PelneTo %>" />
         <asp:Panel ID="Panel1" runat="server">
             <asp:GridView ID="SaleDetailGrid" runat="server" AutoGenerateColumns="false" AllowSorting="true" AllowPaging="true" ShowFooter="true"
                 OnRowDataBound="SaleDetailGrid_RowDataBound" OnSorting="SaleDetailGrid_Sorting" OnSorted="SaleDetailGrid_Sorted"
