@@ -1,4 +1,3 @@
-using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -85,14 +84,6 @@ public class ProductionTests(AppFixture app)
 
     static bool RowButtonEnabled(Page page, string grid, int row, string id) =>
         !page.Doc.GetElementById(grid)!.QuerySelectorAll("tr")[row + 1].QuerySelector($"input[name$='{id}']")!.HasAttribute("disabled");
-
-    /// <summary>Clicks a __doPostBack link (the n-th with that text) with some fields changed.</summary>
-    static Page PostLink(Browser b, Page page, string text, string within, Dictionary<string, string?>? fields = null, int nth = 0)
-    {
-        var link = page.Doc.GetElementById(within)!.QuerySelectorAll("a").Where(a => a.TextContent.Trim() == text).ElementAt(nth);
-        var m = Regex.Match(WebUtility.HtmlDecode(link.GetAttribute("href") ?? ""), @"__doPostBack\('([^']*)','([^']*)'\)");
-        return b.Post(page, fields: fields, eventTarget: m.Groups[1].Value, eventArgument: m.Groups[2].Value);
-    }
 
     string ReleaseOrder(Browser b, string orderNo)
     {
@@ -329,11 +320,11 @@ public class ProductionTests(AppFixture app)
         page = b.Post(page, "txtAddMaterial", new() { ["dd_Materials"] = m2, ["txtMaterialQuantity"] = "2" });
         Assert.Equal(new[] { 8m, 6m }, page.Rows("MaterialsGrid").Skip(1).SkipLast(1).Select(r => decimal.Parse(r[8])));
         // edit the first line's actual quantity, delete the second
-        page = PostLink(b, page, "Edit", "MaterialsGrid");
+        page = b.ClickLink(page, "Edit", "MaterialsGrid");
         var qtyBox = page.Doc.GetElementById("MaterialsGrid")!.QuerySelectorAll("tr")[1].QuerySelectorAll("input[type=text]")[0].GetAttribute("name")!;
-        page = PostLink(b, page, "Update", "MaterialsGrid", new() { [qtyBox] = "5" });
+        page = b.ClickLink(page, "Update", "MaterialsGrid", new() { [qtyBox] = "5" });
         Assert.Equal(10m, decimal.Parse(page.Rows("MaterialsGrid")[1][8]));
-        page = PostLink(b, page, "Delete", "MaterialsGrid", nth: 1);
+        page = b.ClickLink(page, "Delete", "MaterialsGrid", nth: 1);
         Assert.Equal(3, page.Rows("MaterialsGrid").Count);
         Assert.Equal("$10.00", page.Rows("MaterialsGrid")[2][8]);
         page = b.Post(page, "btnAddNewProductionEntry", new()
