@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using Xunit;
+using static PelneTo.Tests.Steps;
 
 namespace PelneTo.Tests;
 
@@ -9,8 +10,6 @@ public class ProductionTests(AppFixture app)
 {
     static string U() => Guid.NewGuid().ToString("N")[..8];
 
-    Browser Staff() { var b = app.NewBrowser(); b.LogIn(); return b; }
-
     string Sql(string sql, params (string, object)[] args) => app.Scalar(sql, args)?.ToString() ?? "";
     long Count(string sql, params (string, object)[] args) => Convert.ToInt64(app.Scalar(sql, args));
     long Stock(string column, string code, string warehouseId) => Convert.ToInt64(app.Scalar(
@@ -18,15 +17,6 @@ public class ProductionTests(AppFixture app)
         ("@c", code), ("@w", warehouseId)));
 
     // ---- data made through the other pages, as a user would ----
-
-    string Warehouse(Browser b)
-    {
-        var name = "W" + U();
-        b.Post(b.Get("AddEditWarehouse.aspx"), "btn_AddWarehouse", new() { ["tb_Location"] = name });
-        var id = Sql("SELECT ID FROM Tbl_Warehouse WHERE Location=@l", ("@l", name));
-        Assert.NotEqual("", id);
-        return id;
-    }
 
     string Product(Browser b, string status = "InUse", string price = "2.50")
     {
@@ -97,7 +87,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void MakeProductionOrderFromTypedLines()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var (p1, p2, p3) = (Product(b), Product(b), Product(b));
         var page = b.Get("AddEditProductionOrder.aspx?ID=-1");
@@ -127,7 +117,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void DiscontinuedProductIsRefusedOnLookUp()
     {
-        var b = Staff();
+        var b = app.Admin();
         var code = Product(b, status: "Discontinued");
         var page = b.Post(b.Get("AddEditProductionOrder.aspx?ID=-1"), "btnLookUp", new() { ["txtProductCode"] = code });
         Assert.Equal("Product Discontinued", page.Alert);
@@ -139,7 +129,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void ProductionOrderWithNoLinesMakesNothing()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var before = Count("SELECT count(*) FROM Tbl_ProductionOrderHeader");
         var page = b.Post(b.Get("AddEditProductionOrder.aspx?ID=-1"), "btnMakeProductionOrder", new() { ["dd_Warehouse"] = w });
@@ -150,7 +140,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void SearchOrdersViewLinesAndExport()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var (p1, p2) = (Product(b), Product(b));
         var no = MakeOrder(b, w, (p1, 2), (p2, 9));
@@ -188,7 +178,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void ReleaseAddsEachLineToInTransitOfItsWarehouseThenClose()
     {
-        var b = Staff();
+        var b = app.Admin();
         var (w, other) = (Warehouse(b), Warehouse(b));
         var (p1, p2) = (Product(b), Product(b));
         var no = MakeOrder(b, w, (p1, 4), (p2, 6));
@@ -210,7 +200,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void SortAndPageOrdersKeepTheirButtons()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var p = Product(b);
         var orders = Enumerable.Range(1, 6).Select(i => MakeOrder(b, w, (p, i))).ToList();
@@ -237,7 +227,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void ProductionOrderNavigation()
     {
-        var b = Staff();
+        var b = app.Admin();
         foreach (var (button, target) in new[] {
             ("btnAddProductionOrder", "AddEditProductionOrder.aspx"), ("btnViewCustomerOrders", "CustomerOrders.aspx"),
             ("btnMakeProductionOrderBasedOnCustomerOrders", "ProductionOrderBasedOnCustomerOrder.aspx"),
@@ -249,7 +239,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void ProductionOrderFromOpenCustomerOrderLines()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var (p1, p2) = (Product(b), Product(b));
         // a customer orders both products through the customer pages
@@ -304,7 +294,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void RecordRunsWithMaterialsAndLabour()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var (p1, p2) = (Product(b), Product(b));
         var emp = Employee(b, "12.5");
@@ -364,7 +354,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void SearchSortAndPageEntries()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var p = Product(b);
         var entries = Enumerable.Range(1, 6).Select(i => NewEntry(b, w, p, i)).ToList();
@@ -389,7 +379,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void ProductionReportOfAnEntry()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var (p1, p2) = (Product(b), Product(b));
         var (m1, m2) = (Material(b, "2"), Material(b, "3"));
@@ -454,7 +444,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void ReceiveProductionOrderItemsLineByLine()
     {
-        var b = Staff();
+        var b = app.Admin();
         var (first, w) = (Warehouse(b), Warehouse(b));
         var (p1, p2) = (Product(b, price: "2.50"), Product(b, price: "4"));
         var no = ReleasedOrder(b, w, (p1, 10), (p2, 4));
@@ -493,7 +483,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void ReceiveWholeProductionOrderByNumber()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var (p1, p2) = (Product(b, price: "2"), Product(b, price: "3"));
         var no = ReleasedOrder(b, w, (p1, 3), (p2, 5));
@@ -522,7 +512,7 @@ public class ProductionTests(AppFixture app)
     [Fact]
     public void SearchReceiptsAndSeeTheirLines()
     {
-        var b = Staff();
+        var b = app.Admin();
         var w = Warehouse(b);
         var (p1, p2) = (Product(b), Product(b));
         var no = ReleasedOrder(b, w, (p1, 5), (p2, 5));

@@ -1,4 +1,5 @@
 using Xunit;
+using static PelneTo.Tests.Steps;
 
 namespace PelneTo.Tests;
 
@@ -7,18 +8,6 @@ namespace PelneTo.Tests;
 [Collection("app")]
 public class StockTests(AppFixture app)
 {
-    static int seq;
-    static string Unique(string prefix) => prefix + (DateTime.Now.Ticks / 10000 % 10000000) + Interlocked.Increment(ref seq);
-
-    Browser Admin()
-    {
-        var b = app.NewBrowser();
-        b.LogIn();
-        return b;
-    }
-
-    static string ValueOf(Page page, string list, string text) => page.Options(list).Single(o => o.Text == text).Value;
-
     /// <summary>A new warehouse (AddEditWarehouse); returns its ID.</summary>
     static string Warehouse(Browser b, string name)
     {
@@ -71,7 +60,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void WarehouseIsAddedWithAnInventoryRowForEveryProduct()
     {
-        var b = Admin();
+        var b = app.Admin();
         Product(b, Unique("WP"));
         var name = Unique("Depot");
         var page = b.Post(b.Get("AddEditWarehouse.aspx"), "btn_AddWarehouse", new() { ["tb_Location"] = name, ["chkHQ"] = "on" });
@@ -87,7 +76,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void InventoryIsSearchedSortedPagedColouredAndExported()
     {
-        var b = Admin();
+        var b = app.Admin();
         var prefix = Unique("I");
         var store = Warehouse(b, Unique("Shelf"));
         for (int i = 0; i < 11; i++) Product(b, prefix + "P" + i.ToString("00"), "5");
@@ -123,7 +112,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void AddEntryToInventoryTableListsWhatItAddedAndWhatExisted()
     {
-        var b = Admin();
+        var b = app.Admin();
         var code = Unique("E");
         Product(b, code);
         var page = b.Post(b.Get("Inventory.aspx"), "btnAddEntryToInventoryTable");
@@ -137,7 +126,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void InventoryDetailShowsOneRowWithItsWarehouseAndCounters()
     {
-        var b = Admin();
+        var b = app.Admin();
         var code = Unique("V");
         var name = Unique("Bay");
         var store = Warehouse(b, name);
@@ -153,7 +142,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void AdjustmentIsMadeWithLinesAddedDeletedAndCompleted()
     {
-        var b = Admin();
+        var b = app.Admin();
         var store = Warehouse(b, Unique("Adj"));
         var (a, c) = (Unique("A"), Unique("A"));
         Product(b, a);
@@ -183,7 +172,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void AdjustmentBelowZeroIsRefused()
     {
-        var b = Admin();
+        var b = app.Admin();
         var store = Warehouse(b, Unique("Low"));
         var code = Unique("Z");
         Product(b, code);
@@ -197,7 +186,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void AdjustmentsAreSearchedSelectedSortedAndPaged()
     {
-        var b = Admin();
+        var b = app.Admin();
         var name = Unique("Search");
         var store = Warehouse(b, name);
         var prefix = Unique("S");
@@ -237,7 +226,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void TransferIsMadeAndBothWarehousesShowTheMove()
     {
-        var b = Admin();
+        var b = app.Admin();
         var (from, to) = (Warehouse(b, Unique("From")), Warehouse(b, Unique("To")));
         var (a, c) = (Unique("T"), Unique("T"));
         Product(b, a);
@@ -271,7 +260,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void TransferToTheSameWarehouseIsRefused()
     {
-        var b = Admin();
+        var b = app.Admin();
         var store = Warehouse(b, Unique("Same"));
         var code = Unique("Q");
         Product(b, code);
@@ -285,7 +274,7 @@ public class StockTests(AppFixture app)
     [Fact]
     public void TransfersAreSearchedSelectedSortedAndPaged()
     {
-        var b = Admin();
+        var b = app.Admin();
         var (fromName, toName) = (Unique("Src"), Unique("Dst"));
         var (from, to) = (Warehouse(b, fromName), Warehouse(b, toName));
         var prefix = Unique("R");
