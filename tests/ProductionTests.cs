@@ -533,7 +533,7 @@ public class ProductionTests(AppFixture app)
         page = b.Post(page, "btn_Search", new() { ["txtItemCode"] = p2, ["txtComment"] = "rcv" });
         Assert.Equal(new[] { header }, page.Rows("ReceivingHeaderGrid").Skip(1).Select(r => r[1]));
         page = b.Post(page, "btn_Search", new() { ["txtItemCode"] = p2 });
-        page = b.ClickLink(page, "Date", "ReceivingHeaderGrid");
+        page = b.ClickLink(page, "Receipt", "ReceivingHeaderGrid");
         Assert.Equal(header, page.Rows("ReceivingHeaderGrid")[1][1]);
 
         Assert.EndsWith("AddEditReceiving.aspx?ID=-1", b.Post(page, "btn_Receive").Url.PathAndQuery);

@@ -44,14 +44,14 @@ public class SalesTests(AppFixture app)
 
         var page = b.Post(b.Get("SalesOrders.aspx"), "Search", new() { ["dd_Customer"] = customer });
         Assert.Equal(10, Links(page, "SaleHeaderGrid", "Select"));
-        page = b.ClickLink(page, "Sale Date", "SaleHeaderGrid");
+        page = b.ClickLink(page, "Invoice Number", "SaleHeaderGrid");
         Assert.StartsWith("04/01/2032", page.Rows("SaleHeaderGrid")[1][2]);
         var rows = page.Doc.QuerySelectorAll("#SaleHeaderGrid tr").Where(tr => tr.TextContent.Contains(user + " Sales")).ToList();
         Assert.Contains("color:Green", rows.Single(tr => tr.TextContent.Contains("Fully Paid")).GetAttribute("style"));
         Assert.Contains("color:DarkBlue", rows.Single(tr => tr.TextContent.Contains("Partly Paid")).GetAttribute("style"));
         Assert.All(rows.Where(tr => tr.TextContent.Contains("UnPaid")), tr => Assert.Contains("color:Red", tr.GetAttribute("style")));
 
-        page = b.ClickLink(page, "Sale Date", "SaleHeaderGrid");
+        page = b.ClickLink(page, "Invoice Number", "SaleHeaderGrid");
         Assert.StartsWith("04/11/2032", page.Rows("SaleHeaderGrid")[1][2]);
         page = b.ClickLink(page, "2", "SaleHeaderGrid");
         Assert.Equal(1, Links(page, "SaleHeaderGrid", "Select"));

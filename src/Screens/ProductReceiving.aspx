@@ -39,7 +39,7 @@
                 OnSorting="ReceivingHeaderGrid_Sorting">
                 <Columns>
                     <asp:CommandField ShowSelectButton="true" />
-                    <asp:BoundField DataField="ID" HeaderText="Receipt" />
+                    <asp:BoundField DataField="ID" HeaderText="Receipt" SortExpression="ID" />
                     <asp:BoundField DataField="ReceiveDate" HeaderText="Date" SortExpression="ReceiveDate" />
                     <asp:BoundField DataField="Location" HeaderText="Warehouse" SortExpression="Location" />
                     <asp:BoundField DataField="Name" HeaderText="Received By" SortExpression="Name" />

@@ -33,7 +33,7 @@
                 OnRowDataBound="SaleHeaderGrid_RowDataBound" OnPageIndexChanging="SaleHeaderGrid_PageIndexChanging">
                 <Columns>
                     <asp:CommandField ShowSelectButton="true" HeaderText="Select" />
-                    <asp:BoundField DataField="ID" HeaderText="Invoice Number" />
+                    <asp:BoundField DataField="ID" HeaderText="Invoice Number" SortExpression="ID" />
                     <asp:BoundField DataField="SaleDate" HeaderText="Sale Date" SortExpression="SaleDate" />
                     <asp:BoundField DataField="Customer" HeaderText="Customer" SortExpression="Customer" />
                     <asp:BoundField DataField="Warehouse" HeaderText="Warehouse" SortExpression="Warehouse" />
@@ -44,7 +44,7 @@
                     <asp:TemplateField HeaderText="Payment Status" SortExpression="StatusDescription">
                         <ItemTemplate><asp:Label ID="lblPaymentStatus" runat="server" Text='<%# Eval("StatusDescription") %>' /></ItemTemplate>
                     </asp:TemplateField>
-                    <asp:BoundField DataField="Notes" HeaderText="Notes" />
+                    <asp:BoundField DataField="Notes" HeaderText="Notes" SortExpression="Notes" />
                 </Columns>
             </asp:GridView>
         </asp:Panel>
@@ -53,7 +53,7 @@
             <asp:GridView ID="SaleDetailGrid" runat="server" AutoGenerateColumns="false" AllowSorting="true"
                 OnSorting="SaleDetailGrid_Sorting" OnRowDataBound="SaleDetailGrid_RowDataBound">
                 <Columns>
-                    <asp:BoundField DataField="Code" HeaderText="Code" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" SortExpression="Code" />
                     <asp:BoundField DataField="ItemDesc" HeaderText="Description" SortExpression="ItemDesc" />
                     <asp:BoundField DataField="ItemQuantity" HeaderText="Quantity" SortExpression="ItemQuantity" />
                     <asp:BoundField DataField="UnitCost" HeaderText="Unit Cost" SortExpression="UnitCost" />
