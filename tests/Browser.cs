@@ -78,7 +78,7 @@ public sealed class Page
     /// <summary>The cell texts of a table's rows (header row included).</summary>
     public List<List<string>> Rows(string tableId) =>
         Doc.GetElementById(tableId)?.QuerySelectorAll("tr").Select(tr => tr.Children.Where(c => c.LocalName is "td" or "th")
-            .Select(c => WebUtility.HtmlDecode(c.TextContent).Trim()).ToList()).ToList() ?? new();
+            .Select(c => c.TextContent.Trim()).ToList()).ToList() ?? new();
 
     /// <summary>The options (value, text) of a select.</summary>
     public List<(string Value, string Text)> Options(string name) =>

@@ -283,7 +283,7 @@ public class CustomerSideTests(AppFixture app)
     {
         var table = page.Doc.GetElementById(grid);
         return table?.QuerySelectorAll("tr").Where(tr => tr.Closest("table") == table && tr.QuerySelector("th, table") == null)
-            .Select(tr => tr.Children.Select(c => WebUtility.HtmlDecode(c.TextContent).Trim()).ToList())
+            .Select(tr => tr.Children.Select(c => c.TextContent.Trim()).ToList())
             .Where(r => r.Count > 1 && r[1] != "").ToList() ?? new();
     }
 

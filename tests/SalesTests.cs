@@ -145,6 +145,25 @@ public class SalesTests(AppFixture app)
     }
 
     [Fact]
+    public void TextWithAmpersandAndApostropheIsStoredAndShownAsTyped()
+    {
+        var b = app.Admin();
+        var warehouse = Warehouse(b);
+        var (customer, _) = Customer(b, "RetailPrice");
+        var (description, reason) = ("Elm & oak's bench", "it's bent & torn");
+        var code = Product(b, "2.00", "3.00", description);
+        Stock(b, warehouse, code, 5, reason);
+        Assert.Equal(description + "|" + reason, app.Scalar("SELECT ItemDesc || '|' || Why FROM Tbl_AdjustmentDetail WHERE Code = @c", ("@c", code)));
+        var page = b.ClickLink(b.Post(b.Get("InventoryAdjustment.aspx"), "btn_Search", new() { ["txtItemNo"] = code }), "Select", "AdjustmentHeaderGrid");
+        var line = page.Rows("AdjustmentDetailGrid")[1];
+        Assert.Equal((description, reason), (line[4], line[8]));
+
+        Assert.Equal("Sale Completed", CompleteSale(b, StartSale(b, customer, warehouse, (code, 2)), "2031-03-01").Alert);
+        Assert.Equal(description, app.Scalar("SELECT ItemDesc FROM Tbl_SaleDetail WHERE Code = @c", ("@c", code)));
+        Assert.Equal(description, Lines(b.Post(b.Get("SalesSearch.aspx"), "Search", new() { ["tb_ItemNo"] = code }))[0][7]);
+    }
+
+    [Fact]
     public void AfterASaleQtySaleAndPhysicalAmountShowIt()
     {
         var b = app.Admin();

@@ -39,22 +39,22 @@ static class Steps
     }
 
     /// <summary>A new in-use product (NewEditProduct) with wholesale and retail prices; returns its code.</summary>
-    public static string Product(Browser b, string wholesale, string retail)
+    public static string Product(Browser b, string wholesale, string retail, string? description = null)
     {
         var code = Unique("SP");
         b.Post(b.Get("NewEditProduct.aspx?ID=-1"), "AddNew", new()
         {
-            ["tb_Code"] = code, ["tb_Description"] = "Sale item " + code, ["txtWholesalePrice"] = wholesale, ["txtRetailPrice"] = retail, ["DDStatus"] = "InUse",
+            ["tb_Code"] = code, ["tb_Description"] = description ?? "Sale item " + code, ["txtWholesalePrice"] = wholesale, ["txtRetailPrice"] = retail, ["DDStatus"] = "InUse",
         });
         return code;
     }
 
     /// <summary>Puts stock of a product into a warehouse (AddEditAdjustment).</summary>
-    public static void Stock(Browser b, string warehouse, string code, int quantity)
+    public static void Stock(Browser b, string warehouse, string code, int quantity, string reason = "stock")
     {
         var page = b.Post(b.Get("AddEditAdjustment.aspx"), fields: new() { ["dd_Warehouse"] = warehouse }, eventTarget: "dd_Warehouse");
         page = b.Post(page, "btn_Lookup", new() { ["tb_ItemNo"] = code });
-        page = b.Post(page, "btn_AdjustItem", new() { ["tb_ItemQuantity"] = quantity.ToString(), ["tb_headerComments"] = "stock" });
+        page = b.Post(page, "btn_AdjustItem", new() { ["tb_ItemQuantity"] = quantity.ToString(), ["tb_headerComments"] = reason });
         Assert.Equal("Adjustment Completed", b.Post(page, "btnCompleteAdjustments").Alert);
     }
 

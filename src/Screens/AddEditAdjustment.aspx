@@ -27,12 +27,12 @@
                 <Columns>
                     <asp:CommandField ShowDeleteButton="true" HeaderText="Delete" />
                     <asp:BoundField DataField="ItemNo" HeaderText="Item No" />
-                    <asp:BoundField DataField="Code" HeaderText="Code" />
-                    <asp:BoundField DataField="ItemDesc" HeaderText="Description" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" HtmlEncode="false" />
+                    <asp:BoundField DataField="ItemDesc" HeaderText="Description" HtmlEncode="false" />
                     <asp:BoundField DataField="Quantity" HeaderText="Quantity" />
                     <asp:BoundField DataField="UnitCost" HeaderText="Unit Cost" />
                     <asp:BoundField DataField="TotalCost" HeaderText="Total Cost" />
-                    <asp:BoundField DataField="Why" HeaderText="Reason" />
+                    <asp:BoundField DataField="Why" HeaderText="Reason" HtmlEncode="false" />
                 </Columns>
             </asp:GridView>
         </asp:Panel>

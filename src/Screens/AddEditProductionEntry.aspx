@@ -48,8 +48,8 @@
                     <asp:CommandField ShowEditButton="true" />
                     <asp:CommandField ShowDeleteButton="true" />
                     <asp:BoundField DataField="MaterialID" HeaderText="Material" ReadOnly="true" />
-                    <asp:BoundField DataField="Description" HeaderText="Description" ReadOnly="true" />
-                    <asp:BoundField DataField="UM" HeaderText="UM" ReadOnly="true" />
+                    <asp:BoundField DataField="Description" HeaderText="Description" ReadOnly="true" HtmlEncode="false" />
+                    <asp:BoundField DataField="UM" HeaderText="UM" ReadOnly="true" HtmlEncode="false" />
                     <asp:BoundField DataField="UnitCost" HeaderText="Unit Cost" ReadOnly="true" />
                     <asp:BoundField DataField="StandardQuantity" HeaderText="Standard Quantity" ReadOnly="true" />
                     <asp:BoundField DataField="ActualQuantity" HeaderText="Actual Quantity" />

@@ -29,10 +29,10 @@
                         <ItemTemplate><asp:Button ID="btnDelete" runat="server" Text="Delete" OnClick="btnDelete_Click" /></ItemTemplate>
                     </asp:TemplateField>
                     <asp:BoundField DataField="ProductID" HeaderText="Product ID" />
-                    <asp:BoundField DataField="Code" HeaderText="Code" />
-                    <asp:BoundField DataField="Description" HeaderText="Description" />
-                    <asp:BoundField DataField="Measure" HeaderText="Measure" />
-                    <asp:BoundField DataField="Notes" HeaderText="Notes" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" HtmlEncode="false" />
+                    <asp:BoundField DataField="Description" HeaderText="Description" HtmlEncode="false" />
+                    <asp:BoundField DataField="Measure" HeaderText="Measure" HtmlEncode="false" />
+                    <asp:BoundField DataField="Notes" HeaderText="Notes" HtmlEncode="false" />
                     <asp:BoundField DataField="QuantityOrdered" HeaderText="Quantity" />
                 </Columns>
             </asp:GridView>

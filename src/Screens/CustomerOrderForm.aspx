@@ -26,10 +26,10 @@
                 <Columns>
                     <asp:CommandField ShowDeleteButton="true" />
                     <asp:BoundField DataField="ProductID" HeaderText="Product ID" />
-                    <asp:BoundField DataField="Code" HeaderText="Code" />
-                    <asp:BoundField DataField="Description" HeaderText="Description" />
-                    <asp:BoundField DataField="Measure" HeaderText="Measure" />
-                    <asp:BoundField DataField="Notes" HeaderText="Notes" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" HtmlEncode="false" />
+                    <asp:BoundField DataField="Description" HeaderText="Description" HtmlEncode="false" />
+                    <asp:BoundField DataField="Measure" HeaderText="Measure" HtmlEncode="false" />
+                    <asp:BoundField DataField="Notes" HeaderText="Notes" HtmlEncode="false" />
                     <asp:BoundField DataField="QuantityOrdered" HeaderText="Quantity" />
                     <asp:BoundField DataField="UnitPrice" HeaderText="Unit Price" />
                     <asp:BoundField DataField="TotalPrice" HeaderText="Total Price" />

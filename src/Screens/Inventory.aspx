@@ -30,7 +30,7 @@
                     <asp:TemplateField HeaderText="View">
                         <ItemTemplate><asp:Button ID="btnView" runat="server" Text="View" OnClick="btnView_Click" /></ItemTemplate>
                     </asp:TemplateField>
-                    <asp:BoundField DataField="Code" HeaderText="Code" SortExpression="Code" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" SortExpression="Code" HtmlEncode="false" />
                     <asp:BoundField DataField="Description" HeaderText="Description" SortExpression="Description" />
                     <asp:BoundField DataField="Location" HeaderText="Warehouse" SortExpression="Location" />
                     <asp:BoundField DataField="QtyReceive" HeaderText="Received" SortExpression="QtyReceive" />

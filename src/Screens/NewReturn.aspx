@@ -41,8 +41,8 @@
                     <asp:BoundField DataField="ID" HeaderText="Loan Line" ReadOnly="true" />
                     <asp:BoundField DataField="HeaderID" HeaderText="Loan Number" ReadOnly="true" />
                     <asp:BoundField DataField="ItemNo" HeaderText="Item No" ReadOnly="true" />
-                    <asp:BoundField DataField="Code" HeaderText="Code" ReadOnly="true" />
-                    <asp:BoundField DataField="ItemDesc" HeaderText="Description" ReadOnly="true" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" ReadOnly="true" HtmlEncode="false" />
+                    <asp:BoundField DataField="ItemDesc" HeaderText="Description" ReadOnly="true" HtmlEncode="false" />
                     <asp:BoundField DataField="QuantitySent" HeaderText="Quantity Sent" ReadOnly="true" />
                     <asp:BoundField DataField="QuantityReturned" HeaderText="Quantity Returned" />
                     <asp:BoundField DataField="QuantityForSale" HeaderText="Quantity Sold" />

@@ -41,8 +41,8 @@
                     <asp:CommandField ShowDeleteButton="true" />
                     <asp:CommandField ShowEditButton="true" />
                     <asp:BoundField DataField="ItemNo" HeaderText="Item No" ReadOnly="true" />
-                    <asp:BoundField DataField="Code" HeaderText="Code" ReadOnly="true" />
-                    <asp:BoundField DataField="ItemDesc" HeaderText="Description" ReadOnly="true" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" ReadOnly="true" HtmlEncode="false" />
+                    <asp:BoundField DataField="ItemDesc" HeaderText="Description" ReadOnly="true" HtmlEncode="false" />
                     <asp:BoundField DataField="Quantity" HeaderText="Quantity" ReadOnly="true" />
                     <asp:BoundField DataField="UnitCost" HeaderText="Unit Cost" ReadOnly="true" />
                     <asp:BoundField DataField="TotalCost" HeaderText="Total Cost" />

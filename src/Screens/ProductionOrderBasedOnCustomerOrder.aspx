@@ -18,7 +18,7 @@
             <asp:GridView ID="OrderVsInventoryGrid" runat="server" AutoGenerateColumns="false" OnRowDataBound="OrderVsInventoryGrid_RowDataBound">
                 <Columns>
                     <asp:BoundField DataField="ItemNo" HeaderText="Item No" />
-                    <asp:BoundField DataField="Code" HeaderText="Code" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" HtmlEncode="false" />
                     <asp:BoundField DataField="QuantityOrdered" HeaderText="Ordered" />
                     <asp:BoundField DataField="QtyInTransit" HeaderText="In Transit" />
                     <asp:BoundField DataField="PhysicalAmount" HeaderText="In Warehouse" />

@@ -26,8 +26,8 @@
                 <Columns>
                     <asp:BoundField DataField="ProductionOrderNumber" HeaderText="PO Number" />
                     <asp:BoundField DataField="ItemNo" HeaderText="Item No" />
-                    <asp:BoundField DataField="Code" HeaderText="Code" />
-                    <asp:BoundField DataField="Description" HeaderText="Description" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" HtmlEncode="false" />
+                    <asp:BoundField DataField="Description" HeaderText="Description" HtmlEncode="false" />
                     <asp:BoundField DataField="Quantity" HeaderText="Quantity" />
                     <asp:BoundField DataField="UnitCost" HeaderText="Unit Cost" />
                     <asp:BoundField DataField="TotalCost" HeaderText="Total Cost" />

@@ -37,8 +37,8 @@
                     <asp:BoundField DataField="CustomerOrderDetailID" HeaderText="Order Line" />
                     <asp:BoundField DataField="HeaderID" HeaderText="Order Number" />
                     <asp:BoundField DataField="ItemNo" HeaderText="Item No" />
-                    <asp:BoundField DataField="Code" HeaderText="Code" />
-                    <asp:BoundField DataField="ItemDesc" HeaderText="Description" />
+                    <asp:BoundField DataField="Code" HeaderText="Code" HtmlEncode="false" />
+                    <asp:BoundField DataField="ItemDesc" HeaderText="Description" HtmlEncode="false" />
                     <asp:BoundField DataField="Quantity" HeaderText="Quantity" />
                     <asp:BoundField DataField="UnitCost" HeaderText="Unit Cost" />
                     <asp:BoundField DataField="TotalCost" HeaderText="Total Cost" />
