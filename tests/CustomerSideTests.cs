@@ -157,7 +157,7 @@ public class CustomerSideTests(AppFixture app)
     }
 
     [Fact]
-    public void CustomerSeesOrderHistoryAndLines()
+    public async Task CustomerSeesOrderHistoryAndLines()
     {
         var s = TheShop();
         var b = app.NewBrowser();
@@ -177,6 +177,14 @@ public class CustomerSideTests(AppFixture app)
         Assert.Equal(10, DataRows(page, "OrderHeadersGrid").Count);   // the orders stay listed
         page = b.ClickLink(page, "Code", "OrderDetailGrid");
         Assert.Equal($"{s.Prefix}00", DataRows(page, "OrderDetailGrid")[0][1]);
+
+        // The same Select sent without the login (no session cookie) gets the redirect and none of the order's lines.
+        using var noLogin = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, UseCookies = false });
+        var form = page.FormValues();
+        (form["__EVENTTARGET"], form["__EVENTARGUMENT"]) = ("OrderHeadersGrid", "Select$0");
+        var response = await noLogin.PostAsync(page.Url, new FormUrlEncodedContent(form.Select(f => KeyValuePair.Create(f.Key, f.Value ?? ""))));
+        Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+        Assert.DoesNotContain(s.Prefix, await response.Content.ReadAsStringAsync());
 
         page = b.Post(page, "LogOut");
         Assert.EndsWith("/CustomerPriceList.aspx", page.Url.AbsolutePath);

@@ -20,7 +20,7 @@ namespace PelneTo.Screens
             //Check if the customer is logged in , if not redirect him back to the product list page, where he has to log in.  
             if (Session["CurrentCustomer"] == null || Session["CustomerID"] == null)
             {
-                Response.Redirect("CustomerPriceList.aspx", false);                
+                Response.Redirect("CustomerPriceList.aspx", true);                
             }
 
             // Runs only on the first request. Later postbacks rely on the grids and ViewState
