@@ -424,6 +424,7 @@ namespace PelneTo.Screens
                         catch (System.FormatException ex1)
                         {
                             transaction1.Rollback();
+                            Session["OrderID"] = -1;
                             Trace.Write("Error", "**FormatException  in  btnPlaceOrder_Click()**", ex1);
                             Elmah.ErrorSignal.FromCurrentContext().Raise(ex1);
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Input was not in correct format');", true);
@@ -432,6 +433,7 @@ namespace PelneTo.Screens
                         catch (Exception ex)
                         {
                             transaction1.Rollback();
+                            Session["OrderID"] = -1;
                             Trace.Write("Error", "**Exception  in  btnPlaceOrder_Click()**", ex);
                             Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Cant Place Order');", true);
