@@ -384,6 +384,10 @@ namespace PelneTo.Screens
             
             
             }
+            catch (System.Threading.ThreadAbortException)
+            {
+                // Response.End ends the request this way after a good export: no error to report.
+            }
             catch (Exception ex)
             {
                 Trace.Write("Error", "**Exception  in  ExportToExcel()**", ex);
