@@ -182,6 +182,11 @@ namespace PelneTo.Screens
 
                 return;
             }
+            catch (System.OverflowException)
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please enter valid Quantity');", true);
+                return;
+            }
 
 
             int Quantity = 0;
