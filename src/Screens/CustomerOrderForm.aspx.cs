@@ -58,7 +58,7 @@ namespace PelneTo.Screens
                         {
                             using (Entities1 _dbContext = new Entities1())
                             {
-                                Product product = _dbContext.Products.First(item => item.ID == productID);
+                                Product product = _dbContext.Products.FirstOrDefault(item => item.ID == productID);
                                 if (product != null)
                                 {
                                     Code = product.Code;
