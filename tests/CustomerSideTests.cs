@@ -165,7 +165,7 @@ public class CustomerSideTests(AppFixture app)
         var b = app.NewBrowser();
         CustomerLogIn(b, user);
         var form = AddToCart(b, $"{s.Prefix}01", "1");
-        form = b.Post(form, "btnAddToOrder", new() { ["txtQuantity"] = "1" });   // no product chosen: a line with product -1
+        form = b.Post(form, "btnAddToOrder", new() { ["txtQuantity"] = "1" });   // Add, disabled now, posted anyway: a line with product -1
         Assert.Equal("Cant Place Order", b.Post(form, "btnPlaceOrder").Alert);
 
         form = AddToCart(b, $"{s.Prefix}02", "1");

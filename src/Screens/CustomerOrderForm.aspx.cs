@@ -244,6 +244,7 @@ namespace PelneTo.Screens
                     txtQuantity.Text = "";
                     txtNotes.Text = "";
                     HiddenProductID.Value = "-1";
+                    btnAddToOrder.Enabled = false;
                 }
             }
             catch (System.FormatException ex1)
@@ -417,6 +418,7 @@ namespace PelneTo.Screens
                                             Session["OrderID"] = orderID;
                                             hiddenOrderHeaderID.Value = orderID.ToString();
                                             HiddenProductID.Value = "-1";
+                                            btnAddToOrder.Enabled = false;
                                         }
                                     }
                                 
