@@ -469,6 +469,7 @@ namespace PelneTo.Screens
                 message.Subject = subject;
                 message.Body = body;
 
+                client.Dispose();
                 client = new SmtpClient();
                 client.UseDefaultCredentials = false;
                 credentials = new NetworkCredential("order.sender@mail.example", "<EMAIL_PASSWORD>");
@@ -485,6 +486,8 @@ namespace PelneTo.Screens
             }
             finally
             {
+                message.Dispose();
+                client.Dispose();
                 message = null;
                 credentials = null;
                 client = null;
