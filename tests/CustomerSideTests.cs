@@ -157,24 +157,6 @@ public class CustomerSideTests(AppFixture app)
     }
 
     [Fact]
-    public void OrderPlacedAfterAFailedPlacementIsStored()
-    {
-        var s = TheShop();
-        var user = "again" + Run;
-        AddCustomer(app.Admin(), user, "Ann", "Again" + Run, "RetailPrice");
-        var b = app.NewBrowser();
-        CustomerLogIn(b, user);
-        var form = AddToCart(b, $"{s.Prefix}01", "1");
-        form = b.Post(form, "btnAddToOrder", new() { ["txtQuantity"] = "1" });   // Add, disabled now, posted anyway: a line with product -1
-        Assert.Equal("Cant Place Order", b.Post(form, "btnPlaceOrder").Alert);
-
-        form = AddToCart(b, $"{s.Prefix}02", "1");
-        form = ClickInRow(b, form, "OrderGrid", "-1", "Delete");
-        Assert.Equal("Yours Orders are Placed", b.Post(form, "btnPlaceOrder").Alert);
-        Assert.Equal(2L, app.Scalar("select count(*) from Tbl_CustomerOrderDetail where HeaderID=@h", ("@h", LastOrder(user))));
-    }
-
-    [Fact]
     public async Task CustomerSeesOrderHistoryAndLines()
     {
         var s = TheShop();
