@@ -14,11 +14,11 @@ public class PeopleTests(AppFixture app)
             ["txtLine1"] = home, ["txtAdd2Line1"] = work,
         });
 
-    static Page AddEmployee(Browser b, string first, string last, string user, bool admin = false)
+    static Page AddEmployee(Browser b, string first, string last, string user, bool admin = false, string salary = "12.5")
     {
         var fields = new Dictionary<string, string?>
         {
-            ["tb_EmployeeFirstName"] = first, ["tb_EmployeeLastName"] = last, ["tb_UserName"] = user, ["tb_Password"] = "pw1", ["txtSalary"] = "12.5",
+            ["tb_EmployeeFirstName"] = first, ["tb_EmployeeLastName"] = last, ["tb_UserName"] = user, ["tb_Password"] = "pw1", ["txtSalary"] = salary,
         };
         if (admin) fields["chkAdmin"] = "on";
         return b.Post(b.Get("NewEditEmployee.aspx?ID=-1"), "AddNew", fields);
@@ -165,6 +165,15 @@ public class PeopleTests(AppFixture app)
         Assert.Equal("Employee Details Saved", AddEmployee(b, "First", "One", $"et{u}").Alert);
         Assert.Equal("Username exists already", AddEmployee(b, "Second", "Two", $"ET{u}").Alert);
         Assert.Equal(1L, app.Scalar("SELECT COUNT(*) FROM Tbl_Employees WHERE UserName = @u", ("@u", $"et{u}")));
+    }
+
+    [Fact]
+    public void EmployeeWithNonNumericSalaryIsRefused()
+    {
+        var b = app.NewBrowser(); b.LogIn();
+        var u = Unique();
+        Assert.Equal("Please provide a valid Employee Salary", AddEmployee(b, "Pay", "Less", $"ep{u}", salary: "ten").Alert);
+        Assert.Equal(0L, app.Scalar("SELECT COUNT(*) FROM Tbl_Employees WHERE UserName = @u", ("@u", $"ep{u}")));
     }
 
     [Fact]

@@ -193,8 +193,11 @@ namespace PelneTo.Screens
                 return;
             }
 
-            if (txtSalary.Text != "")
-                persalary = decimal.Parse(txtSalary.Text);
+            if (txtSalary.Text != "" && !decimal.TryParse(txtSalary.Text, out persalary))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Please provide a valid Employee Salary');", true);
+                return;
+            }
 
 
             bool isAdmin = chkAdmin.Checked;
