@@ -37,6 +37,9 @@ public class ProductsTests(AppFixture app)
     static List<List<string>> DataRows(Page page, string grid) =>
         page.Rows(grid).Skip(1).Where(r => r.Count > 4 && r[2] != "").ToList();
 
+    /// <summary>What the pages have logged as errors so far in this run.</summary>
+    string ErrorLog() => File.Exists(app.RunDir + "/www/App_Data/errors.log") ? File.ReadAllText(app.RunDir + "/www/App_Data/errors.log") : "";
+
     static string? RowStyle(Page page, string text) =>
         page.Doc.QuerySelectorAll("#ProductsGrid tr").First(tr => tr.TextContent.Contains(text)).GetAttribute("style");
 
@@ -141,6 +144,27 @@ public class ProductsTests(AppFixture app)
     }
 
     [Fact]
+    public void EstimatedCostKeepsLabourWhenNoMaterialIsLeft()
+    {
+        var browser = Admin();
+        var glue = Unique("Glue");
+        AddMaterial(browser, glue, "10");
+        var page = browser.Get("NewEditProduct.aspx?ID=-1");
+        page = browser.Post(page, eventTarget: "txtTimeEstimate", fields: new() { ["txtTimeEstimate"] = "3" });
+        page = browser.Post(page, eventTarget: "txtLabourCharge", fields: new() { ["txtLabourCharge"] = "12.50" });
+        page = browser.Post(page, "txtAddMaterial", new() { ["dd_Materials"] = page.Options("dd_Materials").First(o => o.Text == glue).Value, ["txtQuantity"] = "2" });
+        page = browser.Post(page, eventTarget: "MaterialsGrid", eventArgument: "Delete$0");
+        Assert.Equal("37.50", page.Value("txtEstimatedCost"));
+        page = browser.Post(page, eventTarget: "txtTimeEstimate", fields: new() { ["txtTimeEstimate"] = "4" });
+        Assert.Equal("50.00", page.Value("txtEstimatedCost"));
+
+        var code = Unique("L");
+        Assert.Equal("Product Details Saved", browser.Post(page, "AddNew", new() { ["tb_Code"] = code, ["DDStatus"] = "InUse" }).Alert);
+        var id = app.Scalar("SELECT ID FROM Tbl_Products WHERE Code = @c", ("@c", code));
+        Assert.Equal("50.00", browser.Get("NewEditProduct.aspx?ID=" + id).Value("txtEstimatedCost"));
+    }
+
+    [Fact]
     public void ProductCodeAlreadyInUseIsRefused()
     {
         var browser = Admin();
@@ -156,8 +180,10 @@ public class ProductsTests(AppFixture app)
         var browser = Admin();
         var names = Enumerable.Range(0, 11).Select(_ => Unique("M")).ToList();
         Page page = null!;
+        var logged = ErrorLog().Length;
         foreach (var name in names) page = AddMaterial(browser, name, "1.25");
         Assert.EndsWith("/Materials.aspx", page.Url.AbsolutePath);
+        Assert.Equal(logged, ErrorLog().Length);
         Assert.Equal(1.25, Convert.ToDouble(app.Scalar("SELECT Cost FROM Tbl_CostLists WHERE Description = @d", ("@d", names[0]))));
 
         var id = Convert.ToInt64(app.Scalar("SELECT CostID FROM Tbl_CostLists WHERE Description = @d", ("@d", names[^1])));
@@ -185,7 +211,12 @@ public class ProductsTests(AppFixture app)
         Assert.Equal((byte[])app.Scalar("SELECT Thumbnail FROM Tbl_Products WHERE Code = @c", ("@c", code))!,
             browser.Get("Image.aspx?PictureType=Thumbnail&Code=" + code).Body);
         Assert.Equal(new byte[] { 0xFF, 0xD8 }, browser.Get("Thumbnail.aspx?Code=" + code).Body[..2]);
+        var bare = Unique("I");
+        SaveNewProduct(browser, bare);
+        var logged = ErrorLog().Length;
         Assert.Empty(browser.Get("Image.aspx?PictureType=full&Code=" + Unique("none")).Body);
         Assert.Empty(browser.Get("Thumbnail.aspx?Code=" + Unique("none")).Body);
+        Assert.Empty(browser.Get("Thumbnail.aspx?Code=" + bare).Body);
+        Assert.Equal(logged, ErrorLog().Length);
     }
 }

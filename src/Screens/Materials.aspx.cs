@@ -63,7 +63,7 @@ namespace PelneTo.Screens
                 }
 
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Material Added');", true);
-                Response.Redirect("Materials.aspx");
+                Response.Redirect("Materials.aspx", false);
 
             }
             catch (Exception ex)

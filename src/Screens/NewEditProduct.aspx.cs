@@ -600,9 +600,9 @@ namespace PelneTo.Screens
             {
                 // Throws if the bytes are not a format System.Drawing can decode. That exception
                 // reaches the save's catch and rolls the save back.
-                System.Drawing.Image fullSizeImg = new System.Drawing.Bitmap(myMemStream);
+                using (System.Drawing.Image fullSizeImg = new System.Drawing.Bitmap(myMemStream))
                 // Prepare a variable for the resized image.
-                System.Drawing.Image newImg = new System.Drawing.Bitmap(100,100);
+                using (System.Drawing.Image newImg = new System.Drawing.Bitmap(100,100))
 
                 // Prepare an image with the new size and set it to painting object
                 using (System.Drawing.Graphics gpGraphic = System.Drawing.Graphics.FromImage(newImg))
@@ -1089,9 +1089,10 @@ namespace PelneTo.Screens
                 }
                 else
                 {
-                    // matcost is still 0 here, so with no material rows the estimate is set to
-                    // 0.00 and the labour cost is dropped.
+                    // With no material rows the estimate is the labour cost alone.
                     matsubtotal = 0.0M;
+                    HiddenMaterialCost.Value = matsubtotal.ToString();
+                    matcost = decimal.Parse(HiddenLabourCost.Value);
                     totalestimatedcost = matsubtotal + matcost;
 
                     //update the product txtestocst

@@ -195,14 +195,13 @@ namespace PelneTo.Screens
 
                 decimal dclLongBrkEvenRatio = 0.0m;
 
-                // A database NULL arrives as DBNull, not null; its ToString is empty, so the parse
-                // throws and the catch returns "".
-                if (wholesalepriceobj != null)
+                // A database NULL arrives as DBNull, not null, and leaves the price at 0.
+                if (wholesalepriceobj != null && wholesalepriceobj != DBNull.Value)
                 {
                     dclWholeSalePrice = decimal.Parse(wholesalepriceobj.ToString());
                 }
 
-                if (finalcostpriceobj != null)
+                if (finalcostpriceobj != null && finalcostpriceobj != DBNull.Value)
                 {
                     dclFinalCostPrice = decimal.Parse(finalcostpriceobj.ToString());
                 }

@@ -54,12 +54,12 @@ namespace PelneTo.Screens
 
         public byte[] ResizeImage(byte[] image)
         {
-            MemoryStream ms = new MemoryStream(image);
+            MemoryStream ms = image == null ? null : new MemoryStream(image);
 
             if (ms != null)
             {
-                System.Drawing.Bitmap original = new System.Drawing.Bitmap(ms);
-                System.Drawing.Bitmap resized = new System.Drawing.Bitmap(100, 100);
+                using (System.Drawing.Bitmap original = new System.Drawing.Bitmap(ms))
+                using (System.Drawing.Bitmap resized = new System.Drawing.Bitmap(100, 100))
                 using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(resized))
                 {
                     graphics.DrawImage(original, 0, 0, 100, 100);
@@ -96,7 +96,7 @@ namespace PelneTo.Screens
                         {
                             if (reader.Read())
                             {
-                                return (byte[])reader["Picture"];
+                                return reader["Picture"] as byte[];
                             }
 
                             return null;
