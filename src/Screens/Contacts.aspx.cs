@@ -59,7 +59,7 @@ namespace PelneTo.Screens
                 strWhere += " AND ( FirstName LIKE '%' + @FirstName + '%' )";
                 SQL_Contacts.SelectParameters.Add("FirstName", firstname);
             }
-            else if (lastname.Length > 0)
+            if (lastname.Length > 0)
             {
                 strWhere += " AND ( LastName LIKE '%' + @LastName + '%' )";
                 SQL_Contacts.SelectParameters.Add("LastName", lastname);

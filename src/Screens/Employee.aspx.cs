@@ -60,12 +60,12 @@ namespace PelneTo.Screens
                     sCommandFilter += " AND ( FirstName LIKE '%' + @FirstName + '%' )";
                     SQL_Employees.SelectParameters.Add("FirstName", sFirst);
                 }
-                else if (sLast.Length > 0)
+                if (sLast.Length > 0)
                 {
                     sCommandFilter += " AND ( LastName LIKE '%' + @LastName + '%' )";
                     SQL_Employees.SelectParameters.Add("LastName", sLast);
                 }
-                else if (sUser.Length > 0)
+                if (sUser.Length > 0)
                 {
                     sCommandFilter += " AND ( UserName LIKE '%' + @UserName + '%' )";
                     SQL_Employees.SelectParameters.Add("UserName", sUser);
