@@ -251,13 +251,17 @@ public class ProductionTests(AppFixture app)
         });
         var c = app.NewBrowser();
         c.Post(c.Get("CustomerPriceList.aspx"), "btn_LogIn", new() { ["tb_UserName"] = user, ["tb_Password"] = "pw" });
-        Page cart = null!;
-        foreach (var (code, qty) in new[] { (p1, 5), (p2, 3) })
+        string? Place(params (string Code, int Qty)[] lines)
         {
-            cart = c.Get("CustomerOrderForm.aspx?ID=" + Sql("SELECT ID FROM Tbl_Products WHERE Code=@c", ("@c", code)));
-            cart = c.Post(cart, "btnAddToOrder", new() { ["txtQuantity"] = qty.ToString() });
+            Page cart = null!;
+            foreach (var (code, qty) in lines)
+            {
+                cart = c.Get("CustomerOrderForm.aspx?ID=" + Sql("SELECT ID FROM Tbl_Products WHERE Code=@c", ("@c", code)));
+                cart = c.Post(cart, "btnAddToOrder", new() { ["txtQuantity"] = qty.ToString() });
+            }
+            return c.Post(cart, "btnPlaceOrder").Alert;
         }
-        Assert.Equal("Yours Orders are Placed", c.Post(cart, "btnPlaceOrder").Alert);
+        Assert.Equal("Yours Orders are Placed", Place((p1, 5), (p2, 3)));
         const string openLines = "SELECT count(*) FROM Tbl_CustomerOrderDetail WHERE Code IN (@a,@b) AND ProductionOrderStatus=@s";
         Assert.Equal(2, Count(openLines, ("@a", p1), ("@b", p2), ("@s", "NotOrderedYet")));
 
@@ -268,6 +272,9 @@ public class ProductionTests(AppFixture app)
         var rows = page.Rows("OrderVsInventoryGrid");
         Assert.Equal("5", rows.Single(r => r[1] == p1)[6]);
         Assert.Equal("3", rows.Single(r => r[1] == p2)[2]);
+        // lines placed after the list was loaded are not in it, so they stay open
+        var p3 = Product(b);
+        Assert.Equal("Yours Orders are Placed", Place((p1, 2), (p3, 1)));
         page = b.Post(page, "btnMakeProductionOrder");
         Assert.Equal("Production Order has been Created", page.Alert);
         var no = Regex.Match(page.Text("LblProductionOrderStatus"), @"\d+").Value;
@@ -276,7 +283,13 @@ public class ProductionTests(AppFixture app)
         Assert.Equal("3", Sql("SELECT QuantityOrdered FROM Tbl_ProductionOrderDetail WHERE HeaderID=@id AND Code=@c", ("@id", no), ("@c", p2)));
         Assert.Equal(5L, Stock("QtyReservedForSale", p1, w));
         Assert.Equal(2, Count(openLines, ("@a", p1), ("@b", p2), ("@s", "OrderedOrAvailable")));
+        Assert.Equal(2, Count(openLines, ("@a", p1), ("@b", p3), ("@s", "NotOrderedYet")));
         Assert.Equal("Production Order Created already", b.Post(page, "btnMakeProductionOrder").Alert);
+
+        // 5 reserved, none on hand, 6 in transit: only the 2 newly ordered are to be made
+        Assert.Equal("Order Has Been Released", ReleaseOrder(b, MakeOrder(b, w, (p1, 6))));
+        page = b.Post(b.Post(b.Get("ProductionOrderBasedOnCustomerOrder.aspx"), fields: new() { ["DDWarehouse"] = w }, eventTarget: "DDWarehouse"), "btnGetItemsToOrder");
+        Assert.Equal("2", page.Rows("OrderVsInventoryGrid").Single(r => r[1] == p1)[6]);
     }
 
     // ---- production entries ----

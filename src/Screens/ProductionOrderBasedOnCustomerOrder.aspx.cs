@@ -43,8 +43,8 @@ namespace PelneTo.Screens
 
             try
             {
-                // The WHERE on I.WarehouseID drops items with no inventory row for the warehouse,
-                // so the LEFT JOIN keeps no unmatched items.
+                // The warehouse is part of the join, so an item with no inventory row for the
+                // warehouse is still listed, with empty stock.
                 string selectCmd = "With Details (ItemNo, Code, QuantityOrdered)  AS  " +
                                    "(   Select D.ItemNo, D.Code, SUM(D.QuantityOrdered)" +
                                    "   From Tbl_CustomerOrderDetail D where D.ProductionOrderStatus='NotOrderedYet'" +
@@ -52,7 +52,7 @@ namespace PelneTo.Screens
                                    " SELECT CTE.ItemNo, CTE.Code, CTE.QuantityOrdered,I.QtyInTransit, I.PhysicalAmount, I.QtyReservedForSale " +
                                    " From Details CTE " +
                                    " LEFT OUTER JOIN Tbl_Inventory I ON CTE.ItemNo = I.ItemNo " +
-                                   " WHERE I.WarehouseID = @warehouse_id";
+                                   " AND I.WarehouseID = @warehouse_id";
                 SqlDataSource1.SelectParameters.Clear();
                
                 if (warehouseid != "0")
@@ -64,6 +64,12 @@ namespace PelneTo.Screens
 
                 SqlDataSource1.SelectCommand = selectCmd;
                 ViewState["currentHeaderSelectCommand"] = selectCmd;
+                // Customer lines placed after this are not counted in the grid, so making the
+                // order leaves them open.
+                using (Entities1 context = new Entities1())
+                {
+                    ViewState["LastCustomerOrderDetailID"] = context.CustomerOrderDetails.Max(d => (int?)d.CustomerOrderDetailID) ?? 0;
+                }
                 OrderVsInventoryGrid.DataSourceID = "SqlDataSource1";
                 OrderVsInventoryGrid.DataBind();
             }
@@ -98,8 +104,8 @@ namespace PelneTo.Screens
 
         /// <summary>
         /// Returns how many units must be produced. Null inputs count as zero. Example: warehouse
-        /// 10, transit 5, reserved 4, ordered 12 gives free 10-4=6 and 6 to order. Transit lets
-        /// free be worked out but is not added to it.
+        /// 10, transit 5, reserved 4, ordered 12 gives free 10-4=6 and 6 to order. Transit is not
+        /// added to free, and free is 0 when more is reserved than is in the warehouse.
         /// </summary>
         protected string ComputeItemsToOrder(object amountTransit, object amountInWarehouse, object amountreserved, object amountordered)
         {
@@ -111,15 +117,15 @@ namespace PelneTo.Screens
             int qty_to_order = 0;
             try
             {
-                if (amountTransit != null)
+                if (amountTransit != null && amountTransit != DBNull.Value)
                 {
                     qty_in_transit = int.Parse(amountTransit.ToString());
                 }
-                if (amountInWarehouse != null)
+                if (amountInWarehouse != null && amountInWarehouse != DBNull.Value)
                 {
                     qty_in_warehouse = int.Parse(amountInWarehouse.ToString());
                 }
-                if (amountreserved != null)
+                if (amountreserved != null && amountreserved != DBNull.Value)
                 {
                     qty_reserved = int.Parse(amountreserved.ToString());
                 }
@@ -132,7 +138,7 @@ namespace PelneTo.Screens
                 // is to be made.
                 if ((qty_in_warehouse + qty_in_transit) > 0)
                 {
-                    qty_free = (qty_in_warehouse + qty_in_transit - qty_reserved) > 0 ? qty_in_warehouse - qty_reserved : 0;
+                    qty_free = (qty_in_warehouse - qty_reserved) > 0 ? qty_in_warehouse - qty_reserved : 0;
                 }
                 // Only a shortfall is ordered; if free stock covers the order the result is 0.
                 qty_to_order = (qty_free - qty_ordered) < 0 ? ((qty_free - qty_ordered) * -1) : 0;
@@ -151,8 +157,8 @@ namespace PelneTo.Screens
 
         /// <summary>
         /// Saves one production order header, a detail line for each grid row with a shortfall,
-        /// adds the ordered amounts to reserved stock, and marks the open customer lines as
-        /// ordered, all in one transaction.
+        /// adds the ordered amounts to reserved stock, and marks the open customer lines that the
+        /// grid was loaded from as ordered, all in one transaction.
         /// </summary>
         protected void btnMakeProductionOrder_Click(object sender, EventArgs e)
         {
@@ -225,14 +231,19 @@ namespace PelneTo.Screens
                                 //get the descritpion
                                 Product myproduct = dbEntity.Products.SingleOrDefault(p => p.ID == myitem_number && p.Code == mycode);
 
-                                // When the product is not found, description and measure stay from
-                                // the previous row.
+                                // When the product is not found, description and measure are left
+                                // blank.
                                 if (myproduct != null)
                                 {
                                     prod_description = myproduct.Description;
                                     prod_um = myproduct.Measure;
                                     prod_notes = "";
 
+                                }
+                                else
+                                {
+                                    prod_description = "";
+                                    prod_um = "";
                                 }
                                 
                                 if (qty_ordered > 0)
@@ -265,7 +276,8 @@ namespace PelneTo.Screens
                                 }
                             }
                             //update customer order detail status to completed
-                            var myCustomerOrderDetails = from d in dbEntity.CustomerOrderDetails where d.ProductionOrderStatus == "NotOrderedYet" select d;
+                            int lastCustomerOrderDetailID = (int)ViewState["LastCustomerOrderDetailID"];
+                            var myCustomerOrderDetails = from d in dbEntity.CustomerOrderDetails where d.ProductionOrderStatus == "NotOrderedYet" && d.CustomerOrderDetailID <= lastCustomerOrderDetailID select d;
 
                             if (myCustomerOrderDetails != null)
                             {
