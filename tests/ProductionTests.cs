@@ -305,6 +305,17 @@ public class ProductionTests(AppFixture app)
     }
 
     [Fact]
+    public void EntryOpenedWithIdZeroIsSavedAsANewEntry()
+    {
+        var b = app.Admin();
+        var (w, p) = (Warehouse(b), Product(b));
+        var page = b.Post(b.Get("AddEditProductionEntry.aspx?ID=0"), "btnLookUp", new() { ["txtCode"] = p });
+        page = b.Post(page, "btnAddNewProductionEntry", new() { ["dd_Warehouse"] = w, ["txtNumberOfProducts"] = "2" });
+        Assert.Equal("Production Entry Details Saved", page.Alert);
+        Assert.Equal(p, Sql("SELECT Code FROM Tbl_ProductionEntryHeader WHERE EntryID=@e", ("@e", page.Value("HiddenEntryID")!)));
+    }
+
+    [Fact]
     public void RecordRunsWithMaterialsAndLabour()
     {
         var b = app.Admin();

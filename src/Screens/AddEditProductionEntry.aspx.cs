@@ -409,7 +409,7 @@ namespace PelneTo.Screens
                             // No entry yet and not editing: create the parent ProductionEntry
                             // first. SaveChanges is called here so its database-generated EntryID
                             // exists before the header refers to it.
-                            if (edit_index == -1 && entryId == -1)
+                            if (edit_index == -1 && entryId <= 0)
                             {
                                 //its a new Production Entry, postback hasent occured
                                 ProductionEntry entry = new ProductionEntry();
