@@ -151,6 +151,12 @@ namespace PelneTo.Screens
                 // ID.
                 int productionheaderid = int.Parse(ProductionHeaderGrid.DataKeys[row.RowIndex].Value.ToString());
                 int warehouseid = GetWarehouseID(productionheaderid);
+                // Without the order's warehouse nothing is released.
+                if (warehouseid <= 0)
+                {
+                    ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Error: Unable to get WarehouseID.');", true);
+                    return;
+                }
                 // Inventory and the order header are updated together in one transaction. A false
                 // result means it was rolled back and the alert was already registered.
                 bool updateinventory = UpdateInventory(productionheaderid, warehouseid);
