@@ -46,6 +46,11 @@ namespace PelneTo.Screens
                     }
                 }
             }
+            catch (System.Threading.ThreadAbortException)
+            {
+                // The login redirect ends the response this way; it is no error.
+                throw;
+            }
             catch (SqlException ex)
             {
                 Trace.Write("Error", "**SQLException  in  Page_Load()**", ex);
