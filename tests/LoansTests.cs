@@ -83,6 +83,7 @@ public class LoansTests(AppFixture app)
         var s = Setup(b);
         var loan = MakeLoan(b, s);
         var page = b.Post(b.Get("NewReturn.aspx"), fields: new() { ["dd_Customer"] = s.Customer }, eventTarget: "dd_Customer");
+        Assert.Equal("Check Values Entered", b.Post(page, "btn_AddItem", new() { ["txtLoanNumber"] = "four" }).Alert);
         page = b.Post(page, "btn_AddItem", new() { ["txtLoanNumber"] = loan });
         Assert.Equal(2, page.Doc.QuerySelectorAll("#DetailsGrid a").Count(a => a.TextContent == "Edit"));
 

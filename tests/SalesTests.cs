@@ -251,6 +251,7 @@ public class SalesTests(AppFixture app)
         var otherOrder = Order(otherUser, (first, 1));
 
         var page = b.Post(b.Get("SalesUsingCO.aspx"), fields: new() { ["dd_Customer"] = customer }, eventTarget: "dd_Customer");
+        Assert.Equal("Check Values Entered", b.Post(page, "btn_AddItem", new() { ["txtCONumber"] = "first" }).Alert);
         page = b.Post(page, "btn_AddItem", new() { ["txtCONumber"] = otherOrder });
         Assert.Equal("Customer Order Number and Customer does not match", page.Alert);
         page = b.Post(page, "btn_AddItem", new() { ["txtCONumber"] = order });

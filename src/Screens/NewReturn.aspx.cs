@@ -71,7 +71,11 @@ namespace PelneTo.Screens
                 return;
             }
 
-            loannumber = int.Parse(txtLoanNumber.Text);
+            if (!int.TryParse(txtLoanNumber.Text, out loannumber))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Check Values Entered');", true);
+                return;
+            }
             if (table == null)
             {
                 MakeDataTable();

@@ -112,7 +112,11 @@ namespace PelneTo.Screens
                 return;
             }
             
-            customerordernumber = int.Parse(txtCONumber.Text);
+            if (!int.TryParse(txtCONumber.Text, out customerordernumber))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Check Values Entered');", true);
+                return;
+            }
 
             if (table == null)
             {
