@@ -76,6 +76,12 @@ public class LoansTests(AppFixture app)
         return b.ClickLink(page, "Update", "DetailsGrid", new() { [boxes[0]] = returned.ToString(), [boxes[1]] = sold.ToString(), [boxes[2]] = total });
     }
 
+    static Page CompleteReturn(Browser b, Page page, string warehouse) => b.Post(page, "btnCompleteReturn", new()
+    {
+        ["dd_Warehouse"] = warehouse, ["DDPaymentType"] = ValueOf(page, "DDPaymentType", "Cash"),
+        ["DDPaymentStatus"] = ValueOf(page, "DDPaymentStatus", "UnPaid"), ["TxtReturnDate"] = "2026-12-10", ["txtSaleDate"] = "2026-12-10",
+    });
+
     [Fact]
     public void NewReturnTakesBackPartAndSellsTheRest()
     {
@@ -90,14 +96,16 @@ public class LoansTests(AppFixture app)
         var refused = EditLine(b, page, 0, 1, 1, "20");
         Assert.Equal("Returned and Sale items not tallying with Loan items", refused.Alert);
 
+        var other = app.Admin();                                        // the same loan, loaded in a second window
+        var late = other.Post(other.Get("NewReturn.aspx"), fields: new() { ["dd_Customer"] = s.Customer }, eventTarget: "dd_Customer");
+        late = EditLine(other, other.Post(late, "btn_AddItem", new() { ["txtLoanNumber"] = loan }), 0, 4, 0, "0");
+        late = EditLine(other, late, 1, 10, 0, "0");
+
         page = EditLine(b, page, 0, 3, 1, "20");
         page = EditLine(b, page, 1, 10, 0, "0");
-        page = b.Post(page, "btnCompleteReturn", new()
-        {
-            ["dd_Warehouse"] = s.Warehouse, ["DDPaymentType"] = ValueOf(page, "DDPaymentType", "Cash"),
-            ["DDPaymentStatus"] = ValueOf(page, "DDPaymentStatus", "UnPaid"), ["TxtReturnDate"] = "2026-12-10", ["txtSaleDate"] = "2026-12-10",
-        });
+        page = CompleteReturn(b, page, s.Warehouse);
         Assert.Equal("Return Completed", page.Alert);
+        Assert.Equal("Some or all  items have been Returned/Sold already", CompleteReturn(other, late, s.Warehouse).Alert);
 
         Assert.Equal(9L, app.Inventory("PhysicalAmount", s.Code1, s.Warehouse));
         Assert.Equal(1L, app.Inventory("QtySale", s.Code1, s.Warehouse));

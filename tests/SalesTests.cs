@@ -260,6 +260,10 @@ public class SalesTests(AppFixture app)
         Assert.Equal(new[] { order, second, "2", "6.00", "12.00" }, rows[2].Skip(1).Where((_, i) => i != 1 && i != 3));
         Assert.Equal("$22.50", rows[3][7]);
 
+        var other = app.Admin();                                        // the same order, loaded in a second window
+        var late = other.Post(other.Get("SalesUsingCO.aspx"), fields: new() { ["dd_Customer"] = customer }, eventTarget: "dd_Customer");
+        late = other.Post(late, "btn_AddItem", new() { ["txtCONumber"] = order, ["dd_Warehouse"] = warehouse });
+
         page = b.Post(page, fields: new() { ["dd_Warehouse"] = warehouse }, eventTarget: "dd_Warehouse");
         page = b.Post(page, "btnCompleteSale", new()
         {
@@ -267,6 +271,11 @@ public class SalesTests(AppFixture app)
             ["txtChequeNumber"] = "CH-77", ["txtChequeReceivedDate"] = "2034-06-02", ["TxtSaleDate"] = "2034-06-01", ["txtNotes"] = "from the order",
         });
         Assert.Equal("Sale Completed", page.Alert);
+        late = other.Post(late, "btnCompleteSale", new()
+        {
+            ["DDPaymentType"] = ValueOf(late, "DDPaymentType", "Cash"), ["DDPaymentStatus"] = ValueOf(late, "DDPaymentStatus", "UnPaid"), ["TxtSaleDate"] = "2034-06-03",
+        });
+        Assert.Equal("Some or all ordered items have been sold already", late.Alert);
         var header = app.Scalar("SELECT MAX(ID) FROM Tbl_SaleHeader WHERE CustomerID = @c", ("@c", customer))!;
         Assert.Equal("CH-77|2034-06-02 00:00:00.000|from the order|" + warehouse,
             app.Scalar("SELECT ChequeNumber || '|' || ReceivedDate || '|' || Notes || '|' || WarehouseID FROM Tbl_SaleHeader WHERE ID = @h", ("@h", header)));

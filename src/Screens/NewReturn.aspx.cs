@@ -500,6 +500,11 @@ namespace PelneTo.Screens
                                 LoanDetail loanDetail = _db.LoanDetails.SingleOrDefault(detail => detail.ID == loandetailid);
                                 if (loanDetail != null)
                                 {
+                                    if (loanDetail.Status == "SoldOrReturned")
+                                    {
+                                        ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Some or all  items have been Returned/Sold already');", true);
+                                        return;
+                                    }
                                     loanDetail.Status = "SoldOrReturned";
                                 }
                             }

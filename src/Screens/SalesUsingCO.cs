@@ -500,6 +500,11 @@ namespace PelneTo.Screens
                             var CustomerOrderDetail = mdl.CustomerOrderDetails.SingleOrDefault(customer_order_detail => customer_order_detail.CustomerOrderDetailID == coid);
                             if(CustomerOrderDetail != null)
                             {
+                                if (CustomerOrderDetail.ProductionOrderStatus == "Sold")
+                                {
+                                    ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Some or all ordered items have been sold already');", true);
+                                    return;
+                                }
                                 CustomerOrderDetail.ProductionOrderStatus = "Sold";
                             }
 
