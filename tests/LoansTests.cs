@@ -66,6 +66,8 @@ public class LoansTests(AppFixture app)
         var lines = page.Rows("LoanDetailGrid").Skip(1).ToList();
         Assert.Equal(2, lines.Count);
         Assert.All(lines, l => Assert.Equal("SentOnLoan", l[5]));
+        page = b.ClickLink(page, "Edit", "LoanHeaderGrid");
+        Assert.EndsWith("/NewLoan.aspx?ID=" + loan, page.Url.ToString());
     }
 
     /// <summary>Edits line n of the NewReturn grid: returned, sold and total, then Update.</summary>

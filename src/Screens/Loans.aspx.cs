@@ -426,7 +426,7 @@ namespace PelneTo.Screens
                 GridViewRow row = LoanHeaderGrid.Rows[actRow];
                 int actId = System.Convert.ToInt32(this.LoanHeaderGrid.DataKeys[row.RowIndex].Value);
 
-                Response.Redirect("NewSale.aspx?ID=" + actId);
+                Response.Redirect("NewLoan.aspx?ID=" + actId);
             }
             else
             {
