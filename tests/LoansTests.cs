@@ -66,6 +66,8 @@ public class LoansTests(AppFixture app)
         var lines = page.Rows("LoanDetailGrid").Skip(1).ToList();
         Assert.Equal(2, lines.Count);
         Assert.All(lines, l => Assert.Equal("SentOnLoan", l[5]));
+        page = b.ClickLink(page, "Edit", "LoanHeaderGrid");
+        Assert.EndsWith("/NewLoan.aspx?ID=" + loan, page.Url.ToString());
     }
 
     /// <summary>Edits line n of the NewReturn grid: returned, sold and total, then Update.</summary>
@@ -76,6 +78,12 @@ public class LoansTests(AppFixture app)
         return b.ClickLink(page, "Update", "DetailsGrid", new() { [boxes[0]] = returned.ToString(), [boxes[1]] = sold.ToString(), [boxes[2]] = total });
     }
 
+    static Page CompleteReturn(Browser b, Page page, string warehouse) => b.Post(page, "btnCompleteReturn", new()
+    {
+        ["dd_Warehouse"] = warehouse, ["DDPaymentType"] = ValueOf(page, "DDPaymentType", "Cash"),
+        ["DDPaymentStatus"] = ValueOf(page, "DDPaymentStatus", "UnPaid"), ["TxtReturnDate"] = "2026-12-10", ["txtSaleDate"] = "2026-12-10",
+    });
+
     [Fact]
     public void NewReturnTakesBackPartAndSellsTheRest()
     {
@@ -83,20 +91,23 @@ public class LoansTests(AppFixture app)
         var s = Setup(b);
         var loan = MakeLoan(b, s);
         var page = b.Post(b.Get("NewReturn.aspx"), fields: new() { ["dd_Customer"] = s.Customer }, eventTarget: "dd_Customer");
+        Assert.Equal("Check Values Entered", b.Post(page, "btn_AddItem", new() { ["txtLoanNumber"] = "four" }).Alert);
         page = b.Post(page, "btn_AddItem", new() { ["txtLoanNumber"] = loan });
         Assert.Equal(2, page.Doc.QuerySelectorAll("#DetailsGrid a").Count(a => a.TextContent == "Edit"));
 
         var refused = EditLine(b, page, 0, 1, 1, "20");
         Assert.Equal("Returned and Sale items not tallying with Loan items", refused.Alert);
 
+        var other = app.Admin();                                        // the same loan, loaded in a second window
+        var late = other.Post(other.Get("NewReturn.aspx"), fields: new() { ["dd_Customer"] = s.Customer }, eventTarget: "dd_Customer");
+        late = EditLine(other, other.Post(late, "btn_AddItem", new() { ["txtLoanNumber"] = loan }), 0, 4, 0, "0");
+        late = EditLine(other, late, 1, 10, 0, "0");
+
         page = EditLine(b, page, 0, 3, 1, "20");
         page = EditLine(b, page, 1, 10, 0, "0");
-        page = b.Post(page, "btnCompleteReturn", new()
-        {
-            ["dd_Warehouse"] = s.Warehouse, ["DDPaymentType"] = ValueOf(page, "DDPaymentType", "Cash"),
-            ["DDPaymentStatus"] = ValueOf(page, "DDPaymentStatus", "UnPaid"), ["TxtReturnDate"] = "2026-12-10", ["txtSaleDate"] = "2026-12-10",
-        });
+        page = CompleteReturn(b, page, s.Warehouse);
         Assert.Equal("Return Completed", page.Alert);
+        Assert.Equal("Some or all  items have been Returned/Sold already", CompleteReturn(other, late, s.Warehouse).Alert);
 
         Assert.Equal(9L, app.Inventory("PhysicalAmount", s.Code1, s.Warehouse));
         Assert.Equal(1L, app.Inventory("QtySale", s.Code1, s.Warehouse));

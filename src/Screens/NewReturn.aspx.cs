@@ -71,7 +71,11 @@ namespace PelneTo.Screens
                 return;
             }
 
-            loannumber = int.Parse(txtLoanNumber.Text);
+            if (!int.TryParse(txtLoanNumber.Text, out loannumber))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Check Values Entered');", true);
+                return;
+            }
             if (table == null)
             {
                 MakeDataTable();
@@ -496,6 +500,11 @@ namespace PelneTo.Screens
                                 LoanDetail loanDetail = _db.LoanDetails.SingleOrDefault(detail => detail.ID == loandetailid);
                                 if (loanDetail != null)
                                 {
+                                    if (loanDetail.Status == "SoldOrReturned")
+                                    {
+                                        ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Some or all  items have been Returned/Sold already');", true);
+                                        return;
+                                    }
                                     loanDetail.Status = "SoldOrReturned";
                                 }
                             }

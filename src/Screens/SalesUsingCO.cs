@@ -112,7 +112,11 @@ namespace PelneTo.Screens
                 return;
             }
             
-            customerordernumber = int.Parse(txtCONumber.Text);
+            if (!int.TryParse(txtCONumber.Text, out customerordernumber))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Check Values Entered');", true);
+                return;
+            }
 
             if (table == null)
             {
@@ -496,6 +500,11 @@ namespace PelneTo.Screens
                             var CustomerOrderDetail = mdl.CustomerOrderDetails.SingleOrDefault(customer_order_detail => customer_order_detail.CustomerOrderDetailID == coid);
                             if(CustomerOrderDetail != null)
                             {
+                                if (CustomerOrderDetail.ProductionOrderStatus == "Sold")
+                                {
+                                    ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Some or all ordered items have been sold already');", true);
+                                    return;
+                                }
                                 CustomerOrderDetail.ProductionOrderStatus = "Sold";
                             }
 
