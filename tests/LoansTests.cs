@@ -119,7 +119,6 @@ public class LoansTests(AppFixture app)
         Assert.Equal("Some or all  items have been Returned/Sold already", page.Alert);
 
         page = b.Post(b.Get("Returns.aspx"), "Search", new() { ["dd_Customer"] = s.Customer });
-        File.WriteAllText("/tmp/ret2.html", page.Status + page.Html + app.RunDir);
         page = b.ClickLink(page, "Select", "ReturnHeaderGrid");
         var lines = page.Rows("ReturnDetailGrid").Skip(1).ToList();
         Assert.Equal(new[] { "3", "10" }, lines.Select(l => l[2]).OrderBy(q => q.Length));
