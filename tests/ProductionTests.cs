@@ -477,7 +477,8 @@ public class ProductionTests(AppFixture app)
         page = ChooseOrder(b, page, no);
         page = b.Post(page, fields: new() { ["DDProducts"] = page.Options("DDProducts")[2].Value }, eventTarget: "DDProducts");
         Assert.Equal("Error: Cant update DB", b.Post(page, "btn_AddItem", new() { ["tb_ItemQuantity"] = "1" }).Alert);
-        Assert.Equal(4L, Stock("QtyReceive", p2, w));
+        Assert.Equal("Enter Valid values", b.Post(page, "btn_AddItem", new() { ["tb_ItemQuantity"] = "-2" }).Alert);
+        Assert.Equal((4L, 0L), (Stock("QtyReceive", p2, w), Stock("QtyInTransit", p2, w)));
     }
 
     [Fact]
@@ -490,6 +491,7 @@ public class ProductionTests(AppFixture app)
 
         var page = b.Get("ReceiveUsingPONumber.aspx");
         page = ChooseOrder(b, page, no);
+        Assert.Equal("Add Items to Receive", b.Post(page, "btnReceiveItems", new() { ["dd_Warehouse"] = w, ["txtReceiveDate"] = "2024-05-01" }).Alert);
         page = b.Post(page, "btn_AddItem");
         var rows = page.Rows("DetailsGrid").Skip(1).ToList();
         var ids = new[] { p1, p2 }.Select(c => Sql("SELECT ID FROM Tbl_Products WHERE Code=@c", ("@c", c))).ToList();
@@ -504,7 +506,13 @@ public class ProductionTests(AppFixture app)
         Assert.Equal((5L, 0L), (Stock("QtyReceive", p2, w), Stock("QtyInTransit", p2, w)));
         Assert.Equal(2, Count("SELECT count(*) FROM Tbl_ReceivingDetail WHERE ProductionOrderNumber=@n", ("@n", no)));
 
+        app.Admin().Get("ReceiveUsingPONumber.aspx");                   // another user opens the page
         Assert.Equal("Items received already", b.Post(page, "btnReceiveItems").Alert);
+        page = b.Post(ChooseOrder(b, b.Get("ReceiveUsingPONumber.aspx"), no), "btn_AddItem");   // the same order again: nothing in transit
+        var headers = Count("SELECT count(*) FROM Tbl_ReceivingHeader");
+        Assert.Equal("Quantity to receive is more than Quantity in Transit, Cant Receive Items",
+            b.Post(page, "btnReceiveItems", new() { ["dd_Warehouse"] = w, ["txtReceiveDate"] = DateTime.Today.ToString("yyyy-MM-dd") }).Alert);
+        Assert.Equal(headers, Count("SELECT count(*) FROM Tbl_ReceivingHeader"));
         Assert.Equal(2, Count("SELECT count(*) FROM Tbl_ReceivingDetail WHERE ProductionOrderNumber=@n", ("@n", no)));
         Assert.Equal(3L, Stock("QtyReceive", p1, w));
     }

@@ -214,11 +214,19 @@ namespace PelneTo.Screens
                     {
                         return;
                     }
-                    GenerateDetails(newHeaderID);
+                    if (GenerateDetails(newHeaderID) < 0)
+                    {
+                        BindGrid();
+                        return;
+                    }
                 }
                 else
                 {
-                    GenerateDetails(passedID);
+                    if (GenerateDetails(passedID) < 0)
+                    {
+                        BindGrid();
+                        return;
+                    }
                 }
 
                 // The grid row is added only after the database writes, and before the inputs are
@@ -260,6 +268,12 @@ namespace PelneTo.Screens
             catch (System.FormatException ex)
             {
                 Trace.Write("Error", "**FormatException  in  UpdateDB()**", ex);
+                ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Enter Valid values');", true);
+                return false;
+            }
+            // A negative quantity would take stock out of received and put it back in transit.
+            if (qty < 0)
+            {
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Enter Valid values');", true);
                 return false;
             }
@@ -384,8 +398,7 @@ namespace PelneTo.Screens
 
         /// <summary>
         /// Inserts one detail line under header id from the current inputs and returns the new
-        /// row's identity, or -1 on error. The caller does not check this result, so the grid row
-        /// is added even if this insert fails.
+        /// row's identity, or -1 on error. On -1 the caller adds no grid row and keeps the inputs.
         /// </summary>
         protected int GenerateDetails(int id)
         {

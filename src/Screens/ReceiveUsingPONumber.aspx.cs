@@ -13,12 +13,12 @@ namespace PelneTo.Screens
 {
     public partial class ReceiveUsingPONumber : System.Web.UI.Page {
         /// <summary>
-        /// These fields are static, so their values belong to the type and persist between
-        /// postbacks rather than living on one page instance.
+        /// The line table and the received flag are kept in the user's Session, so they persist
+        /// between postbacks without being shared by every user of the page.
         /// </summary>
-        static DataTable table;
-        static int productionordernumber;
-        static bool receiveditems = false;
+        DataTable table { get { return (DataTable)Session["ReceiveTable"]; } set { Session["ReceiveTable"] = value; } }
+        int productionordernumber;
+        bool receiveditems { get { return Session["ReceivedItems"] != null && (bool)Session["ReceivedItems"]; } set { Session["ReceivedItems"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             // Receiving later parses CurrentUserID as the employee id, so nobody reaches the page
@@ -113,6 +113,11 @@ namespace PelneTo.Screens
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Enter Receive Date');", true);
                 return;
             }
+            if (DetailsGrid.Rows.Count == 0)
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Add Items to Receive');", true);
+                return;
+            }
 
             // These parses run before the try block, so a non-numeric value here is not caught by
             // the rollback handler below.
@@ -157,9 +162,9 @@ namespace PelneTo.Screens
                             if (DetailsGrid.Rows[i].Cells[2].Text != string.Empty && DetailsGrid.Rows[i].Cells[2].Text != "" && DetailsGrid.Rows[i].Cells[2].Text != "&nbsp;") {
                                 _code = DetailsGrid.Rows[i].Cells[2].Text;
                             }
-                            // The description is copied as rendered, which can be "&nbsp;" for a
-                            // blank cell.
-                            _itemdesc = DetailsGrid.Rows[i].Cells[3].Text;
+                            if (DetailsGrid.Rows[i].Cells[3].Text != string.Empty && DetailsGrid.Rows[i].Cells[3].Text != "" && DetailsGrid.Rows[i].Cells[3].Text != "&nbsp;") {
+                                _itemdesc = DetailsGrid.Rows[i].Cells[3].Text;
+                            }
                             if (DetailsGrid.Rows[i].Cells[4].Text != string.Empty && DetailsGrid.Rows[i].Cells[4].Text != "" && DetailsGrid.Rows[i].Cells[4].Text != "&nbsp;") {
                                 _quantity = int.Parse(DetailsGrid.Rows[i].Cells[4].Text);
                             }
@@ -191,10 +196,16 @@ namespace PelneTo.Screens
                                 if (pI.QtyInTransit - _quantity >= 0)
                                 {
                                     // Stock moves only when in transit covers the quantity: in
-                                    // transit 5, received 8 leaves inventory unchanged, yet the
-                                    // detail line is still saved.
+                                    // transit 5, received 8 refuses the whole receipt below.
                                     pI.QtyReceive = pI.QtyReceive + _quantity;
                                     pI.QtyInTransit = pI.QtyInTransit - _quantity;
+                                }
+                                else
+                                {
+                                    ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Quantity to receive is more than Quantity in Transit, Cant Receive Items');", true);
+                                    // Leaving the using blocks disposes the transaction without
+                                    // Commit, so the header and the earlier lines are not saved.
+                                    return;
                                 }
                             }
                         }//End  FOR
