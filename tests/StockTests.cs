@@ -153,10 +153,11 @@ public class StockTests(AppFixture app)
         Assert.Equal(c, page.Rows("DetailsGrid")[1][2]);
         page = b.Post(page, "btn_Lookup", new() { ["tb_ItemNo"] = a });
         Assert.Equal("Stock item " + a, page.Value("tb_Description"));
-        page = b.Post(page, "btn_AdjustItem", new() { ["tb_ItemQuantity"] = "12", ["tb_headerComments"] = "found" });
-        page = b.Post(page, "btnCompleteAdjustments");
+        var lines = b.Post(page, "btn_AdjustItem", new() { ["tb_ItemQuantity"] = "12", ["tb_headerComments"] = "found" });
+        page = b.Post(lines, "btnCompleteAdjustments");
         Assert.Equal("Adjustment Completed", page.Alert);
         Assert.Equal("Adjustment just completed", b.Post(page, "btnCompleteAdjustments").Alert);
+        Assert.Equal("Adjustment just completed", b.Post(lines, "btnCompleteAdjustments").Alert);   // a refresh resubmits the earlier post
 
         var header = Convert.ToInt64(app.Scalar("SELECT HeaderID FROM Tbl_AdjustmentDetail WHERE Code = @c", ("@c", a)));
         Assert.Equal(long.Parse(store), app.Scalar("SELECT WarehouseID FROM Tbl_AdjustmentHeader WHERE ID = @h", ("@h", header)));
@@ -180,6 +181,7 @@ public class StockTests(AppFixture app)
         var page = AdjustmentLines(b, store, (code, -3));
         Assert.Equal("Entered quantity is not available for Adjusting in selected Warehouse", page.Alert);
         Assert.Empty(page.Rows("DetailsGrid"));
+        Assert.Equal("Enter valid Quantity", b.Post(page, "btn_AdjustItem", new() { ["tb_ItemQuantity"] = "2.5" }).Alert);
         Assert.Equal("2", InventoryRow(b, code, store)[10]);
     }
 
@@ -244,8 +246,9 @@ public class StockTests(AppFixture app)
         page = b.Post(page, "btnAdd", new() { ["tb_ItemQuantity"] = "4" });
         Assert.Equal(3, page.Rows("DetailsGrid").Count);
         Assert.Equal("Enter Comments", b.Post(page, "btnCompletetransfer").Alert);
-        page = b.Post(page, "btnCompletetransfer", new() { ["tb_Comments"] = "restock" });
-        Assert.Equal("Transfer Completed", page.Alert);
+        Assert.Equal("Transfer Completed", b.Post(page, "btnCompletetransfer", new() { ["tb_Comments"] = "restock" }).Alert);
+        Assert.Equal("Transfer Just Completed, Load Items to do a new Transfer",
+            b.Post(page, "btnCompletetransfer", new() { ["tb_Comments"] = "restock" }).Alert);   // a refresh resubmits the earlier post
 
         var header = Convert.ToInt64(app.Scalar("SELECT HeaderID FROM Tbl_TransferDetail WHERE Code = @c", ("@c", a)));
         Assert.Equal("restock", app.Scalar("SELECT Comments FROM Tbl_TransferHeader WHERE ID = @h", ("@h", header)));

@@ -23,6 +23,7 @@ namespace PelneTo.Screens
             if (!this.Page.IsPostBack)
             {
                 HiddenAdjustmentDone.Value = "0";
+                Session["AdjustmentDone"] = "0";
                 MakeDataTable();
                 
             }
@@ -135,9 +136,12 @@ namespace PelneTo.Screens
                 ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Enter valid Quantity');", true);
                 return;
             }
-            // Any text other than a plain integer throws here, before the try block, so it is not
-            // caught by the FormatException handler below.
-            Qty = int.Parse(tb_ItemQuantity.Text);
+            // Any text other than a plain integer is refused here, before the try block.
+            if (!int.TryParse(tb_ItemQuantity.Text, out Qty))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Enter valid Quantity');", true);
+                return;
+            }
             if (tb_headerComments.Text == "")
             {
                 ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Enter Comments');", true);
@@ -258,6 +262,7 @@ namespace PelneTo.Screens
             Session["DataTable"] = dt;
             BindGrid();
             HiddenAdjustmentDone.Value = "0";
+            Session["AdjustmentDone"] = "0";
             tb_ItemNo.Text = "";
             tb_Description.Text = "";
             tb_ItemQuantity.Text = "";
@@ -277,8 +282,9 @@ namespace PelneTo.Screens
                 return;
             }
             // Set to "1" after a commit so a repeated click or refresh on the same page does not
-            // post the same adjustment twice; a warehouse change resets it to "0".
-            if (HiddenAdjustmentDone.Value == "1")
+            // post the same adjustment twice; a warehouse change resets it to "0". The Session copy
+            // covers a refresh, which resubmits the earlier post with the hidden field still "0".
+            if (HiddenAdjustmentDone.Value == "1" || (string)Session["AdjustmentDone"] == "1")
             {
                 ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Adjustment just completed');", true);
                 return;
@@ -400,6 +406,7 @@ namespace PelneTo.Screens
                             {
                                 transaction.Commit();
                                 HiddenAdjustmentDone.Value = "1";
+                                Session["AdjustmentDone"] = "1";
                                 ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Adjustment Completed');", true);
                             }
                         

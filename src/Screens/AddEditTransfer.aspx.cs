@@ -23,6 +23,7 @@ namespace PelneTo.Screens
             if (!this.Page.IsPostBack)
             {
                 HiddenTransferCompleted.Value = "0";
+                Session["TransferCompleted"] = "0";
                 MakeDataTable();
                 this.ViewState["SortDir"] = string.Empty;
 
@@ -332,8 +333,9 @@ namespace PelneTo.Screens
                 return;
             }
             // The hidden flag is set to "1" after a commit. It blocks submitting the same grid
-            // again until the source warehouse is changed, which resets it.
-            if (HiddenTransferCompleted.Value == "1")
+            // again until the source warehouse is changed, which resets it. The Session copy covers
+            // a refresh, which resubmits the earlier post with the hidden field still "0".
+            if (HiddenTransferCompleted.Value == "1" || (string)Session["TransferCompleted"] == "1")
             {
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Transfer Just Completed, Load Items to do a new Transfer');", true);
                 return;
@@ -466,6 +468,7 @@ namespace PelneTo.Screens
                             {
                                 dbContextTransaction.Commit();
                                 HiddenTransferCompleted.Value = "1";
+                                Session["TransferCompleted"] = "1";
                                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Transfer Completed');", true);
 
                             }
@@ -509,6 +512,7 @@ namespace PelneTo.Screens
             tb_ItemQuantity.Text = "";
             tb_Comments.Text = "";
             HiddenTransferCompleted.Value = "0";
+            Session["TransferCompleted"] = "0";
         }
     }
 }
