@@ -16,7 +16,7 @@ namespace PelneTo.Screens
         /// <summary>
         /// Holds the last ID read from the query string; -1 until a load sets it.
         /// </summary>
-        static int passedID = -1;
+        int passedID = -1;
         private DataTable dt;
         protected void Page_Load(object sender, EventArgs e)
         {
