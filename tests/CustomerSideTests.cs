@@ -207,7 +207,7 @@ public class CustomerSideTests(AppFixture app)
         string today = DateTime.Now.ToString("yyyy-MM-dd");
         page = b.Post(page, "btnSearch", new() { ["txtOrderID"] = s.Orders[4].ToString() });
         Assert.Equal(s.Orders[4].ToString(), Assert.Single(DataRows(page, "OrderHeadersGrid"))[1]);
-        var twoOrders = new[] { s.Orders[4].ToString(), s.Orders[5].ToString() };   // the two with product 05
+        var twoOrders = new[] { s.Orders[4].ToString(), s.Orders[5].ToString() }.Order();   // the two with product 05
         page = b.Post(page, "btnSearch", new() { ["dd_Customer"] = customerId, ["txtOrderDateStart"] = today, ["txtOrderDateEnd"] = today, ["txtCode"] = $"{s.Prefix}05" });
         Assert.Equal(twoOrders, DataRows(page, "OrderHeadersGrid").Select(r => r[1]).Order());
         page = b.Post(page, "btnSearch", new() { ["txtDescription"] = $"{Run} 05", ["DDStatus"] = "NotOrderedYet" });
