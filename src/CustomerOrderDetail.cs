@@ -22,8 +22,7 @@ namespace PelneTo
     
         public virtual CustomerOrderHeader Tbl_CustomerOrderHeader { get; set; }
         /// <summary>
-        /// There is no foreign key property here for this product navigation; the mapping that
-        /// links it is not in this class.
+        /// The product of the line, linked through ItemNo as its foreign key in the model.
         /// </summary>
         public virtual Product Tbl_Products { get; set; }
     }

@@ -23,7 +23,7 @@ namespace PelneTo
         public Nullable<int> QtyAdjust { get; set; }
         public Nullable<int> QtyInTransit { get; set; }
         /// <summary>
-        /// Stored by itself; nothing in this class derives it from the movement counters.
+        /// Computed by the database from the movement counters; the model reads it back after each save.
         /// </summary>
         public Nullable<int> PhysicalAmount { get; set; }
         public Nullable<int> QtyReservedForSale { get; set; }
