@@ -191,7 +191,7 @@ namespace PelneTo.Screens
 
             int Quantity = 0;
             decimal Price = 0.0M;
-            int producttauid = int.Parse(HiddenProductID.Value);
+            int productID = int.Parse(HiddenProductID.Value);
 
             try
             {
@@ -202,7 +202,7 @@ namespace PelneTo.Screens
                         Quantity = int.Parse(txtQuantity.Text);
                     }
 
-                    Product product = _dbContext.Products.FirstOrDefault(item => item.ID == producttauid);
+                    Product product = _dbContext.Products.FirstOrDefault(item => item.ID == productID);
                     if (product != null)
                     {
                         Price = Math.Round(GetProductPrice(product), 2, MidpointRounding.AwayFromZero);
@@ -215,7 +215,7 @@ namespace PelneTo.Screens
                     {
                         for (int i = 0; i < dtOrder.Rows.Count; i++)
                         {
-                            if (producttauid == int.Parse(dtOrder.Rows[i].ItemArray[0].ToString()))
+                            if (productID == int.Parse(dtOrder.Rows[i].ItemArray[0].ToString()))
                             {
                                 dtOrder.Rows[i].ItemArray[5].ToString();
                                 int qty = int.Parse(dtOrder.Rows[i].ItemArray[5].ToString()) + Quantity;
@@ -230,7 +230,7 @@ namespace PelneTo.Screens
 
                     if (!productFound)
                     {
-                        dtOrder.Rows.Add(producttauid, txtCode.Text, txtDescription.Text, txtMeasure.Text, txtNotes.Text,
+                        dtOrder.Rows.Add(productID, txtCode.Text, txtDescription.Text, txtMeasure.Text, txtNotes.Text,
                                                  Quantity, Price, totalprice);
                     }
                     Session["OrderTable"] = dtOrder;
