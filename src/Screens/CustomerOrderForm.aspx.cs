@@ -197,7 +197,7 @@ namespace PelneTo.Screens
             {
                 using (Entities1 _dbContext = new Entities1())
                 {
-                    if ((txtQuantity.Text) != String.Empty)
+                    if (txtQuantity.Text != String.Empty)
                     {
                         Quantity = int.Parse(txtQuantity.Text);
                     }
@@ -219,7 +219,7 @@ namespace PelneTo.Screens
                             {
                                 dtOrder.Rows[i].ItemArray[5].ToString();
                                 int qty = int.Parse(dtOrder.Rows[i].ItemArray[5].ToString()) + Quantity;
-                                totalprice = (qty) * Price;
+                                totalprice = qty * Price;
 
                                 dtOrder.Rows[i].SetField(5, qty.ToString());
                                 dtOrder.Rows[i].SetField(7, totalprice.ToString());
@@ -371,7 +371,7 @@ namespace PelneTo.Screens
                                             }
                                             if (OrderGrid.Rows[i].Cells[5].Text != "" && OrderGrid.Rows[i].Cells[5].Text != "&nbsp;")
                                             {
-                                                detail.Notes = (OrderGrid.Rows[i].Cells[5].Text);
+                                                detail.Notes = OrderGrid.Rows[i].Cells[5].Text;
                                             }
                                             if (OrderGrid.Rows[i].Cells[6].Text != String.Empty && OrderGrid.Rows[i].Cells[6].Text != "&nbsp;")
                                             {
