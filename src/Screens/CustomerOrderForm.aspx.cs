@@ -217,7 +217,6 @@ namespace PelneTo.Screens
                         {
                             if (productID == int.Parse(dtOrder.Rows[i].ItemArray[0].ToString()))
                             {
-                                dtOrder.Rows[i].ItemArray[5].ToString();
                                 int qty = int.Parse(dtOrder.Rows[i].ItemArray[5].ToString()) + Quantity;
                                 totalprice = qty * Price;
 
