@@ -89,7 +89,7 @@ namespace PelneTo.Screens
             {
                 SQL_OrderDetail.SelectParameters.Clear();
 
-                string p_customername = OrderHeadersGrid.SelectedRow.Cells[2].Text;
+                string p_orderdate = OrderHeadersGrid.SelectedRow.Cells[2].Text;
                 // The grid's data key is the header ID, so the detail query is keyed on it rather
                 // than on any displayed cell text.
                 string p_headerid = OrderHeadersGrid.SelectedDataKey.Value.ToString();
@@ -103,7 +103,7 @@ namespace PelneTo.Screens
                 ViewState["currentDetailSelectCommand"] = p_detailcmd;
 
                 OrderDetailGrid.DataSourceID = "SQL_OrderDetail";
-                OrderDetailGrid.Caption = " <b>Order Number: " + p_headerid + "&nbsp;&nbsp;&nbsp;Order Date: " + p_customername + " </b>  ";
+                OrderDetailGrid.Caption = " <b>Order Number: " + p_headerid + "&nbsp;&nbsp;&nbsp;Order Date: " + p_orderdate + " </b>  ";
                 OrderDetailGrid.DataBind();
                 
 
