@@ -309,8 +309,8 @@ namespace PelneTo.Screens
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
                 
-                // Cell 8 shows a boolean column. Its rendered True/False is replaced with Yes/No,
-                // and other values are left as they are.
+                // Cell 8 shows the line status. A rendered True/False is replaced with Yes/No,
+                // and other values, such as NotOrderedYet, are left as they are.
                 string tovalidate = e.Row.Cells[8].Text;
                 if (tovalidate == "False")  
                   {
@@ -407,7 +407,7 @@ namespace PelneTo.Screens
         }
 
         /// <summary>
-        /// Any change of this dropdown empties the detail grid.
+        /// Empties the detail grid. No dropdown on this page is wired to it.
         /// </summary>
         protected void DDWarehouse_SelectedIndexChanged(object sender, EventArgs e)
         {
