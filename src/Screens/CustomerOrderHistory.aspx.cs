@@ -200,26 +200,20 @@ namespace PelneTo.Screens
 
         protected void OrderDetailGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string header = "";
-
             // Indexes Columns by cell position, so each row must not render more cells than the
             // grid declares columns.
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                header = this.OrderDetailGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = header;
+                e.Row.Cells[i].ToolTip = this.OrderDetailGrid.Columns[i].HeaderText;
             }
             
 
         }
         protected void OrderHeadersGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string header = "";
-
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                header = this.OrderHeadersGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = header;
+                e.Row.Cells[i].ToolTip = this.OrderHeadersGrid.Columns[i].HeaderText;
             }
 
         }

@@ -298,12 +298,9 @@ namespace PelneTo.Screens
 
         protected void OrderDetailGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string header = "";
-
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                header = this.OrderDetailGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = header;
+                e.Row.Cells[i].ToolTip = this.OrderDetailGrid.Columns[i].HeaderText;
             }
 
             if (e.Row.RowType == DataControlRowType.DataRow)
@@ -326,12 +323,9 @@ namespace PelneTo.Screens
         }
         protected void OrderHeadersGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string header = "";
-
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                header = this.OrderHeadersGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = header;
+                e.Row.Cells[i].ToolTip = this.OrderHeadersGrid.Columns[i].HeaderText;
             }
 
         }
