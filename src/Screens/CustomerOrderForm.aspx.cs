@@ -191,18 +191,18 @@ namespace PelneTo.Screens
 
             int Quantity = 0;
             decimal Price = 0.0M;
-            int producttauid = int.Parse(HiddenProductID.Value);
+            int productID = int.Parse(HiddenProductID.Value);
 
             try
             {
                 using (Entities1 _dbContext = new Entities1())
                 {
-                    if ((txtQuantity.Text) != String.Empty)
+                    if (txtQuantity.Text != String.Empty)
                     {
                         Quantity = int.Parse(txtQuantity.Text);
                     }
 
-                    Product product = _dbContext.Products.FirstOrDefault(item => item.ID == producttauid);
+                    Product product = _dbContext.Products.FirstOrDefault(item => item.ID == productID);
                     if (product != null)
                     {
                         Price = Math.Round(GetProductPrice(product), 2, MidpointRounding.AwayFromZero);
@@ -215,11 +215,10 @@ namespace PelneTo.Screens
                     {
                         for (int i = 0; i < dtOrder.Rows.Count; i++)
                         {
-                            if (producttauid == int.Parse(dtOrder.Rows[i].ItemArray[0].ToString()))
+                            if (productID == int.Parse(dtOrder.Rows[i].ItemArray[0].ToString()))
                             {
-                                dtOrder.Rows[i].ItemArray[5].ToString();
                                 int qty = int.Parse(dtOrder.Rows[i].ItemArray[5].ToString()) + Quantity;
-                                totalprice = (qty) * Price;
+                                totalprice = qty * Price;
 
                                 dtOrder.Rows[i].SetField(5, qty.ToString());
                                 dtOrder.Rows[i].SetField(7, totalprice.ToString());
@@ -230,7 +229,7 @@ namespace PelneTo.Screens
 
                     if (!productFound)
                     {
-                        dtOrder.Rows.Add(producttauid, txtCode.Text, txtDescription.Text, txtMeasure.Text, txtNotes.Text,
+                        dtOrder.Rows.Add(productID, txtCode.Text, txtDescription.Text, txtMeasure.Text, txtNotes.Text,
                                                  Quantity, Price, totalprice);
                     }
                     Session["OrderTable"] = dtOrder;
@@ -371,7 +370,7 @@ namespace PelneTo.Screens
                                             }
                                             if (OrderGrid.Rows[i].Cells[5].Text != "" && OrderGrid.Rows[i].Cells[5].Text != "&nbsp;")
                                             {
-                                                detail.Notes = (OrderGrid.Rows[i].Cells[5].Text);
+                                                detail.Notes = OrderGrid.Rows[i].Cells[5].Text;
                                             }
                                             if (OrderGrid.Rows[i].Cells[6].Text != String.Empty && OrderGrid.Rows[i].Cells[6].Text != "&nbsp;")
                                             {

@@ -298,19 +298,16 @@ namespace PelneTo.Screens
 
         protected void OrderDetailGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string header = "";
-
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                header = this.OrderDetailGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = header;
+                e.Row.Cells[i].ToolTip = this.OrderDetailGrid.Columns[i].HeaderText;
             }
 
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
                 
-                // Cell 8 shows a boolean column. Its rendered True/False is replaced with Yes/No,
-                // and other values are left as they are.
+                // Cell 8 shows the line status. A rendered True/False is replaced with Yes/No,
+                // and other values, such as NotOrderedYet, are left as they are.
                 string tovalidate = e.Row.Cells[8].Text;
                 if (tovalidate == "False")  
                   {
@@ -326,12 +323,9 @@ namespace PelneTo.Screens
         }
         protected void OrderHeadersGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string header = "";
-
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                header = this.OrderHeadersGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = header;
+                e.Row.Cells[i].ToolTip = this.OrderHeadersGrid.Columns[i].HeaderText;
             }
 
         }
@@ -407,7 +401,7 @@ namespace PelneTo.Screens
         }
 
         /// <summary>
-        /// Any change of this dropdown empties the detail grid.
+        /// Empties the detail grid. No dropdown on this page is wired to it.
         /// </summary>
         protected void DDWarehouse_SelectedIndexChanged(object sender, EventArgs e)
         {
