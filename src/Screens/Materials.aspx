@@ -13,7 +13,7 @@
         <asp:TextBox ID="txtCost" runat="server" /><br />
         <asp:Label ID="Label4" runat="server" Text="Discontinued" AssociatedControlID="chkDiscontinued" />
         <asp:CheckBox ID="chkDiscontinued" runat="server" /><br />
-        <asp:Button ID="btn_AddMaterial" runat="server" Text="Add Material" OnClick="btn_AddWarehouse_Click" />
+        <asp:Button ID="btn_AddMaterial" runat="server" Text="Add Material" OnClick="btn_AddMaterial_Click" />
         <asp:Panel ID="Panel1" runat="server">
             <asp:GridView ID="MaterialsGrid" runat="server" AutoGenerateColumns="false" AllowPaging="true" DataSourceID="SQL_Materials" DataKeyNames="CostID"
                 OnRowDataBound="MaterialsGrid_RowDataBound" OnPageIndexChanging="MaterialsGrid_PageIndexChanging">

@@ -18,7 +18,7 @@ namespace PelneTo.Screens
             }
         }
 
-        protected void btn_AddWarehouse_Click(object sender, EventArgs e)
+        protected void btn_AddMaterial_Click(object sender, EventArgs e)
         {
             if (txtDescription.Text == string.Empty)
             {
