@@ -149,8 +149,8 @@ namespace PelneTo.Screens
             GridViewRow row = (GridViewRow)btnEdit.NamingContainer;
             // The row's data key is the product ID and is parsed as int before going into the
             // redirect URL.
-            int strItemID = int.Parse(ProductsGrid.DataKeys[row.RowIndex].Value.ToString());
-            Response.Redirect("NewEditProduct.aspx?ID=" + strItemID);
+            int itemID = int.Parse(ProductsGrid.DataKeys[row.RowIndex].Value.ToString());
+            Response.Redirect("NewEditProduct.aspx?ID=" + itemID);
         }
 
         /// <summary>
