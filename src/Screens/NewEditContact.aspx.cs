@@ -326,17 +326,17 @@ namespace PelneTo.Screens
                     return;
                 }
 
-                bool isUsernamePresent = false;
-                bool isPrivate = false;
+                bool isSpaceInUsername = false;
+                bool isSpaceInPassword = false;
                 string txtUsername = txtuserName.Text.ToLower();
                 string txtPasword = txtPassword.Text;
 
                 //Set Username
                 if (txtUsername.Length > 0)
                 {
-                    isUsernamePresent = txtUsername.Contains(" ");
+                    isSpaceInUsername = txtUsername.Contains(" ");
 
-                    if (isUsernamePresent)
+                    if (isSpaceInUsername)
                     {
                         ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Enter Username without spaces in between');", true);
                         return;
@@ -347,11 +347,11 @@ namespace PelneTo.Screens
                 //Set Password
                 if (txtPasword.Length > 0)
                 {
-                    isPrivate = false;
+                    isSpaceInPassword = false;
 
-                    isPrivate = txtPasword.Contains(" ");
+                    isSpaceInPassword = txtPasword.Contains(" ");
 
-                    if (isPrivate)
+                    if (isSpaceInPassword)
                     {
                         ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Enter Password without spaces in between');", true);
                         return;
