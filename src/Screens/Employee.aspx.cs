@@ -71,9 +71,7 @@ namespace PelneTo.Screens
                     SQL_Employees.SelectParameters.Add("UserName", sUser);
                 }
 
-                string scommand = sCommandBase + sCommandFilter;
-
-                SQL_Employees.SelectCommand = scommand;
+                SQL_Employees.SelectCommand = sCommandBase + sCommandFilter;
                 EmployeesGrid.DataSourceID = "SQL_Employees";
                 EmployeesGrid.DataBind();
 
@@ -163,12 +161,9 @@ namespace PelneTo.Screens
         }
         protected void EmployeesGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string sTextToShowInToolTip = "";
-
             for (int i = 0; i < e.Row.Cells.Count; i++) //column names
             {
-                sTextToShowInToolTip = EmployeesGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = sTextToShowInToolTip;
+                e.Row.Cells[i].ToolTip = EmployeesGrid.Columns[i].HeaderText;
             }
         }
 
