@@ -207,12 +207,9 @@ namespace PelneTo.Screens
 
         protected void ProductsGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string sTextToShowInToolTip;
-
             for (int i = 0; i < e.Row.Cells.Count; i++) //column names
             {
-                sTextToShowInToolTip = ProductsGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = sTextToShowInToolTip;
+                e.Row.Cells[i].ToolTip = ProductsGrid.Columns[i].HeaderText;
             }
         }
 
