@@ -160,11 +160,9 @@ namespace PelneTo.Screens
 
         protected void CustomersGrid_RowDataBound(Object sender, GridViewRowEventArgs e)
         {
-            string strCellText = "";
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                strCellText = CustomersGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = strCellText;
+                e.Row.Cells[i].ToolTip = CustomersGrid.Columns[i].HeaderText;
             }
         }
 
