@@ -82,12 +82,9 @@ namespace PelneTo.Screens
 
         protected void MaterialsGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string cellName;
-
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                cellName = MaterialsGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = cellName;
+                e.Row.Cells[i].ToolTip = MaterialsGrid.Columns[i].HeaderText;
             }
         }
 
