@@ -189,7 +189,6 @@ namespace PelneTo.Screens
         {
             try
             {
-                decimal dclToReturn = 0.0m;
                 decimal dclWholeSalePrice = 0.0m;
                 decimal dclFinalCostPrice = 0.0m;
 
@@ -211,11 +210,9 @@ namespace PelneTo.Screens
                     dclLongBrkEvenRatio = dclWholeSalePrice / dclFinalCostPrice;
                 }
 
-                dclToReturn = dclLongBrkEvenRatio;
-
                 // The row colouring reads this text back, so the format must stay parseable as a
                 // decimal.
-                return dclToReturn.ToString("0.00");
+                return dclLongBrkEvenRatio.ToString("0.00");
 
             }
             catch (Exception ex)
@@ -230,7 +227,6 @@ namespace PelneTo.Screens
         protected void ProductsGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
             decimal dclbreakEvenRatio = 0.0m;
-            string strTooltipHeading = "";
 
             try
             {
@@ -264,8 +260,7 @@ namespace PelneTo.Screens
                     // cells than the grid has columns.
                     for (int i = 0; i < e.Row.Cells.Count; i++)
                     {
-                        strTooltipHeading = ProductsGrid.Columns[i].HeaderText;
-                        e.Row.Cells[i].ToolTip = strTooltipHeading;
+                        e.Row.Cells[i].ToolTip = ProductsGrid.Columns[i].HeaderText;
                     }
                 }
             }
