@@ -236,7 +236,7 @@ namespace PelneTo.Screens
 
 
                     HiddenPassedID.Value = obj.ID.ToString();
-                    //Check if numsaved >0
+                    //Check if numsaved >=0
                     if (numsaved >= 0)
                         ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Employee Details Saved');", true);
 
