@@ -908,7 +908,7 @@ namespace PelneTo.Screens
                 int passedID = int.Parse(HiddenProductID.Value);
 
                 //if editing a record...need to remove from the product material table
-                //all the records for this product
+                //this material's record for this product
                 if (passedID > 0)
                 {
                     using (var context = new Entities1())
