@@ -47,7 +47,7 @@ namespace PelneTo.Screens
             try
             {
                 using(Entities1 db = new Entities1()) {
-                    //Find employee that is active and Admin
+                    //Find employee that is Admin
                     EmployeeTable adminEmp = db.EmployeeTables.FirstOrDefault
                         (emp => emp.UserName.Equals(user, StringComparison.Ordinal)
                                  && emp.Password.Equals(pass, StringComparison.Ordinal) 
@@ -61,8 +61,8 @@ namespace PelneTo.Screens
 
 
 
-                    //If that employee is not revealed, try to find an employee that matches the user and pass
-                    // if they exist, it means they have correct user and password but not an admin or not active.
+                    //If that employee is not found, try to find an employee that matches the user and pass
+                    // if they exist, it means they have correct user and password but not an admin.
                     EmployeeTable emp2 = db.EmployeeTables.FirstOrDefault
                         (emp1 => emp1.UserName.Equals(user, StringComparison.Ordinal)
                                 && emp1.Password.Equals(pass, StringComparison.Ordinal));
