@@ -347,8 +347,6 @@ namespace PelneTo.Screens
                 //Set Password
                 if (txtPasword.Length > 0)
                 {
-                    isSpaceInPassword = false;
-
                     isSpaceInPassword = txtPasword.Contains(" ");
 
                     if (isSpaceInPassword)
