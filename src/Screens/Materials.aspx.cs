@@ -18,7 +18,7 @@ namespace PelneTo.Screens
             }
         }
 
-        protected void btn_AddWarehouse_Click(object sender, EventArgs e)
+        protected void btn_AddMaterial_Click(object sender, EventArgs e)
         {
             if (txtDescription.Text == string.Empty)
             {
@@ -82,12 +82,9 @@ namespace PelneTo.Screens
 
         protected void MaterialsGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string cellName;
-
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                cellName = MaterialsGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = cellName;
+                e.Row.Cells[i].ToolTip = MaterialsGrid.Columns[i].HeaderText;
             }
         }
 
