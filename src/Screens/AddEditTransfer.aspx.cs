@@ -155,7 +155,7 @@ namespace PelneTo.Screens
                             }
 
                             // For example, 4 units at 2.50 give a total cost of 10.00.
-                            var totalcost = ((decimal)quantity) * unitcost;
+                            var totalcost = quantity * unitcost;
                             bool check = false;
                             if (table.Rows.Count > 0)
                             {
@@ -200,15 +200,15 @@ namespace PelneTo.Screens
             }
             catch (FormatException ex)
             {
-                Trace.Write("Error", "**Exception  in  btn_AddItem_Click()**", (Exception)ex);
-                Elmah.ErrorSignal.FromCurrentContext().Raise((Exception)ex);
+                Trace.Write("Error", "**Exception  in  btn_AddItem_Click()**", ex);
+                Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Check Values entered');", true);
 
             }
             catch (Exception ex)
             {
-                Trace.Write("Error", "**Exception  in  btn_AddItem_Click()**", (Exception)ex);
-                Elmah.ErrorSignal.FromCurrentContext().Raise((Exception)ex);
+                Trace.Write("Error", "**Exception  in  btn_AddItem_Click()**", ex);
+                Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error: Unable to Add Item');", true);
 
             }
@@ -232,8 +232,8 @@ namespace PelneTo.Screens
             }
             catch (Exception ex)
             {
-                Trace.Write("Error", "**Exception  in  BindData()**", (Exception)ex);
-                Elmah.ErrorSignal.FromCurrentContext().Raise((Exception)ex);
+                Trace.Write("Error", "**Exception  in  BindData()**", ex);
+                Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error Binding Grid');", true);
 
             }
@@ -280,8 +280,8 @@ namespace PelneTo.Screens
             }
             catch (Exception ex)
             {
-                Trace.Write("Error", "**Exception  in  btnLookUp_Click()**", (Exception)ex);
-                Elmah.ErrorSignal.FromCurrentContext().Raise((Exception)ex);
+                Trace.Write("Error", "**Exception  in  btnLookUp_Click()**", ex);
+                Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error: Cant do Look Up');", true);
             }
 
@@ -301,8 +301,8 @@ namespace PelneTo.Screens
             }
             catch (Exception ex)
             {
-                Trace.Write("Error", "**Exception  in  DetailsGrid_RowDeleting()**", (Exception)ex);
-                Elmah.ErrorSignal.FromCurrentContext().Raise((Exception)ex);
+                Trace.Write("Error", "**Exception  in  DetailsGrid_RowDeleting()**", ex);
+                Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error Deleting');", true);
 
             }
@@ -392,7 +392,7 @@ namespace PelneTo.Screens
                                 }
                                 if (DetailsGrid.Rows[i].Cells[3].Text != string.Empty && DetailsGrid.Rows[i].Cells[3].Text != "" && DetailsGrid.Rows[i].Cells[3].Text != "&nbsp;")
                                 {
-                                    itemdesc = (DetailsGrid.Rows[i].Cells[3].Text);
+                                    itemdesc = DetailsGrid.Rows[i].Cells[3].Text;
                                 }
                                 if (DetailsGrid.Rows[i].Cells[4].Text != string.Empty && DetailsGrid.Rows[i].Cells[4].Text != "" && DetailsGrid.Rows[i].Cells[4].Text != "&nbsp;")
                                 {
@@ -484,15 +484,15 @@ namespace PelneTo.Screens
                         // Rolling back undoes any writes made inside this transaction before the
                         // failure.
                         dbContextTransaction.Rollback();
-                        Trace.Write("Error", "**Format Exception  in  btnCompleteSale_Click()**", (Exception)ex);
-                        Elmah.ErrorSignal.FromCurrentContext().Raise((Exception)ex);
+                        Trace.Write("Error", "**Format Exception  in  btnCompleteSale_Click()**", ex);
+                        Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Check Values Entered');", true);
                     }
                     catch (Exception ex)
                     {
                         dbContextTransaction.Rollback();
                         Trace.Write("Error", "**Exception  in  btnCompleteSale_Click()**", ex);
-                        Elmah.ErrorSignal.FromCurrentContext().Raise((Exception)ex);
+                        Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Cant Complete Sale');", true);
                     }
                 }
