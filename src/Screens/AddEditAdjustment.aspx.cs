@@ -176,7 +176,7 @@ namespace PelneTo.Screens
                                     // PhysicalAmount 3 and Qty -5 gives -2, which is refused. If
                                     // PhysicalAmount is null the sum is null, the comparison is
                                     // false, and the row is allowed.
-                                    if ((int?)((prodinventory.PhysicalAmount) + ((int?)Qty)) < 0)
+                                    if (prodinventory.PhysicalAmount + Qty < 0)
                                     {
                                         ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Entered quantity is not available for Adjusting in selected Warehouse');", true);
                                         return;
@@ -188,7 +188,7 @@ namespace PelneTo.Screens
                                 }
                                 // Keeps the sign of Qty: Qty -4 at price 2.50 gives -10.00; the
                                 // stored TotalCost is made positive below.
-                                amount = ((decimal)(Qty)) * price;
+                                amount = Qty * price;
                                 bool match = false;
                                 if (dt.Rows.Count > 0)
                                 {
@@ -373,12 +373,12 @@ namespace PelneTo.Screens
                                 // PhysicalAmount, since stock may have changed after the row was
                                 // added. Example: PhysicalAmount 5, itemQty -7 gives -2, so the
                                 // whole adjustment is refused.
-                                if (((int?)((prodinventory.PhysicalAmount) + (int?)(itemQty))) >= 0)
+                                if (prodinventory.PhysicalAmount + itemQty >= 0)
                                 {
                                     // Only QtyAdjust is changed here; PhysicalAmount is read for
                                     // the check but left as it is. A null QtyAdjust stays null
                                     // after the addition.
-                                    prodinventory.QtyAdjust = prodinventory.QtyAdjust + (int?)(itemQty);
+                                    prodinventory.QtyAdjust = prodinventory.QtyAdjust + itemQty;
                                  
                                 }
                                 else
