@@ -284,17 +284,17 @@ namespace PelneTo.Screens
                 {
                     try
                     {
-                        var list = entities.ProductInventories.FirstOrDefault(item => item.ItemNo == myProduct.Product_ID && item.WarehouseID == warehouse_id);
-                        if (list != null)
+                        var productInventory = entities.ProductInventories.FirstOrDefault(item => item.ItemNo == myProduct.Product_ID && item.WarehouseID == warehouse_id);
+                        if (productInventory != null)
                         {
                             // Only a receipt that the in-transit count can cover is applied;
                             // otherwise Valid stays false, nothing is saved and the caller shows
                             // the DB error alert. Example: 10 in transit and 4 entered leaves 6 in
                             // transit and adds 4 to received.
-                            if (list.QtyInTransit - qty >= 0)
+                            if (productInventory.QtyInTransit - qty >= 0)
                             {
-                                list.QtyReceive = list.QtyReceive + qty;
-                                list.QtyInTransit = list.QtyInTransit - qty;
+                                productInventory.QtyReceive = productInventory.QtyReceive + qty;
+                                productInventory.QtyInTransit = productInventory.QtyInTransit - qty;
                                 Valid = true;
                             }
                         }
