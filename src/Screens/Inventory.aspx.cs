@@ -220,7 +220,6 @@ using System.Data.Entity;
                  try
                  {
 
-                 string headertext = "";
                  int x;
                  int physicalamount = 0;
                  string code="";
@@ -253,8 +252,7 @@ using System.Data.Entity;
                      for (x = 0; x < e.Row.Cells.Count; x++)
                      {
                          //using column header text to set tool tip of each cell.
-                         headertext = InventoryGrid.Columns[x].HeaderText;
-                         e.Row.Cells[x].ToolTip = headertext;
+                         e.Row.Cells[x].ToolTip = InventoryGrid.Columns[x].HeaderText;
                      }
                  }
                  }
