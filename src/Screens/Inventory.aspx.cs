@@ -428,8 +428,7 @@ using System.Data.Entity;
 
              
              /// <summary>
-             /// Paging rebinds from the stored query without ORDER BY, so any sort applied earlier
-             /// is not kept across pages.
+             /// Paging rebinds from the stored query, which holds no ORDER BY.
              /// </summary>
              protected void InventoryGrid_PageIndexChanging(object sender, GridViewPageEventArgs e)
              {
