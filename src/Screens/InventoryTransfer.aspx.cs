@@ -316,7 +316,7 @@ namespace PelneTo.Screens
         {
             try
             {
-                // The current command is kept in view state, otherwise rebinding loses the ordering that was applied
+                // The current command is kept in view state, otherwise rebinding loses the search that was applied
                 SQL_TransferHeader.SelectCommand = ViewState["currentHeaderSelectCommand"].ToString();
                 //* Set the index to the new page
                 TransferHeaderGrid.PageIndex = e.NewPageIndex;
@@ -339,7 +339,7 @@ namespace PelneTo.Screens
             try
             {
                 //DETALLE TABLE
-                // The current command is kept in view state, otherwise rebinding loses the ordering that was applied
+                // The current command is kept in view state, otherwise rebinding loses the search that was applied
                 SQL_TransferDetail.SelectCommand = ViewState["currentDetailSelectCommand"].ToString();
                 
                 //* Set the index to the new page
