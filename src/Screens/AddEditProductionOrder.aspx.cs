@@ -225,13 +225,11 @@ namespace PelneTo.Screens
 
         protected void DetailsGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string strTool = string.Empty;
-            for (int ent = 0; ent < e.Row.Cells.Count; ent++)
+            for (int i = 0; i < e.Row.Cells.Count; i++)
             {
                 // Each cell takes its column's header as its tooltip. This expects the grid to
                 // render exactly one cell per declared column.
-                strTool = DetailsGrid.Columns[ent].HeaderText;
-                e.Row.Cells[ent].ToolTip = strTool;
+                e.Row.Cells[i].ToolTip = DetailsGrid.Columns[i].HeaderText;
             }
         }
 
