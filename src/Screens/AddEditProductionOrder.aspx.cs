@@ -335,7 +335,7 @@ namespace PelneTo.Screens
                             
                             for (int i = 0; i < DetailsGrid.Rows.Count; i++)
                             {
-                                int orderid = 0;
+                                int productid = 0;
                                 int order_qty = 0;
                                 // Cell 0 is not read. Cells 1 to 6 line up with ProductID, Code,
                                 // Description, Measure, Notes and QuantityOrdered. A GridView
@@ -345,7 +345,7 @@ namespace PelneTo.Screens
                                 {
                                     // A blank ProductID cell leaves ItemNo at 0 rather than
                                     // failing.
-                                    orderid = int.Parse(DetailsGrid.Rows[i].Cells[1].Text);
+                                    productid = int.Parse(DetailsGrid.Rows[i].Cells[1].Text);
                                 }
                                 if ((DetailsGrid.Rows[i].Cells[6].Text != string.Empty) && (DetailsGrid.Rows[i].Cells[6].Text != "&nbsp;") && (DetailsGrid.Rows[i].Cells[6].Text != ""))
                                 {
@@ -355,7 +355,7 @@ namespace PelneTo.Screens
                                 ProductionOrderDetail prdOrderDetail = new ProductionOrderDetail();
                                 prdOrderDetail.HeaderID = prdOrderHeader.ID;
                                 prdOrderDetail.CustomerOrderID = null;
-                                prdOrderDetail.ItemNo = orderid;
+                                prdOrderDetail.ItemNo = productid;
                                 if ((DetailsGrid.Rows[i].Cells[2].Text != string.Empty) && (DetailsGrid.Rows[i].Cells[2].Text != "&nbsp;") && (DetailsGrid.Rows[i].Cells[2].Text != ""))
                                 {
                                     prdOrderDetail.Code = DetailsGrid.Rows[i].Cells[2].Text;
