@@ -502,13 +502,11 @@ namespace PelneTo.Screens
             // Runs during each row's binding over the rows added so far; the DataBound handler
             // runs it again once all rows exist.
             CanBeReleased();
-            string headertext = "";
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
                 // Assumes the grid's declared columns line up one-to-one with the row's cells,
                 // including header and footer rows.
-                headertext = this.ProductionHeaderGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = headertext;
+                e.Row.Cells[i].ToolTip = this.ProductionHeaderGrid.Columns[i].HeaderText;
             }
 
         }
@@ -568,11 +566,9 @@ namespace PelneTo.Screens
         protected void DetailsGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
 
-            string headertext = "";
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                headertext = this.DetailsGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = headertext;
+                e.Row.Cells[i].ToolTip = this.DetailsGrid.Columns[i].HeaderText;
             }
 
         }
