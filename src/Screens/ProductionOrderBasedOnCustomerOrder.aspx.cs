@@ -88,11 +88,9 @@ namespace PelneTo.Screens
 
         protected void OrderVsInventoryGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string toolTipText = "";
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                toolTipText = OrderVsInventoryGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = toolTipText;
+                e.Row.Cells[i].ToolTip = OrderVsInventoryGrid.Columns[i].HeaderText;
             }
         }
 
