@@ -116,11 +116,9 @@ namespace PelneTo.Screens
         /// </summary>
         protected void ProductionEntryGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string toolTipText = "";
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                toolTipText = ProductionEntryGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = toolTipText;
+                e.Row.Cells[i].ToolTip = ProductionEntryGrid.Columns[i].HeaderText;
             }
         }
 
