@@ -182,11 +182,9 @@ namespace PelneTo.Screens
         }
         protected void MaterialsGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string toolTipText = "";
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                toolTipText = MaterialsGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = toolTipText;
+                e.Row.Cells[i].ToolTip = MaterialsGrid.Columns[i].HeaderText;
             }
         }
         protected void toLanding_Click(object sender, EventArgs e)
