@@ -766,15 +766,11 @@ namespace PelneTo.Screens
         {
             // Each cell gets its column's header as a tooltip. This assumes every row has exactly
             // as many cells as EntryGrid has columns.
-            string header_text = "";
 
             // Add tool tip to each cell
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                // Get column header name
-                header_text = EntryGrid.Columns[i].HeaderText;
-
-                e.Row.Cells[i].ToolTip = header_text;
+                e.Row.Cells[i].ToolTip = EntryGrid.Columns[i].HeaderText;
             }
         }
 
