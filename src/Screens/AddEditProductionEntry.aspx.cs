@@ -694,7 +694,7 @@ namespace PelneTo.Screens
         {
             try
             {
-                decimal entered_standard_quantity = 0.0M;
+                decimal entered_actual_quantity = 0.0M;
                 decimal total_cost = 0.0M;
                 decimal entered_unit_cost = 0.0M;
                 table = (DataTable)Session["DataTable"];
@@ -704,12 +704,12 @@ namespace PelneTo.Screens
                 if (((System.Web.UI.WebControls.TextBox)(row.Cells[7].Controls[0])).Text != string.Empty) // actual quantity
                 {
                     table.Rows[row.DataItemIndex]["ActualQuantity"] = ((System.Web.UI.WebControls.TextBox)(row.Cells[7].Controls[0])).Text;
-                    entered_standard_quantity = decimal.Parse(((System.Web.UI.WebControls.TextBox)(row.Cells[7].Controls[0])).Text);
+                    entered_actual_quantity = decimal.Parse(((System.Web.UI.WebControls.TextBox)(row.Cells[7].Controls[0])).Text);
                 }
                 else
                 {
                     table.Rows[row.DataItemIndex]["ActualQuantity"] = 0.0;
-                    entered_standard_quantity = 0.0M;
+                    entered_actual_quantity = 0.0M;
                 }
 
                 int materialid = int.Parse(row.Cells[2].Text);
@@ -723,7 +723,7 @@ namespace PelneTo.Screens
                     {
                         entered_unit_cost = 0.0M;
                     }
-                    total_cost = entered_unit_cost * entered_standard_quantity;
+                    total_cost = entered_unit_cost * entered_actual_quantity;
                     table.Rows[row.DataItemIndex]["TotalCost"] = total_cost.ToString("F");
                 }
                 else
