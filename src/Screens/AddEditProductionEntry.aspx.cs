@@ -749,7 +749,7 @@ namespace PelneTo.Screens
             }
         }
         /// <summary>
-        /// Sorts the GridView.
+        /// Left empty: EntryGrid does not allow sorting, so nothing is sorted here.
         /// </summary>
         /// <param name="sender">Sending object.</param>
         /// <param name="e">GridView control sorting event arguments.</param>
