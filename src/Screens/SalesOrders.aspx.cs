@@ -108,16 +108,16 @@ namespace PelneTo.Screens
             // The selected row's data key is the sale header ID. It becomes the only parameter of
             // the detail query.
             string sSaleID = SaleHeaderGrid.SelectedDataKey.Value.ToString();
-            string strHeaderSortDir = "SELECT D.ID, D.HeaderID, D.Code, D.ItemDesc, D.ItemQuantity, D.UnitCost, D.TotalCost, P.Description FROM Tbl_SaleDetail D INNER JOIN Tbl_Products P ON D.Code = P.Code WHERE HeaderID=@headerID";
+            string sDetailSelectCommand = "SELECT D.ID, D.HeaderID, D.Code, D.ItemDesc, D.ItemQuantity, D.UnitCost, D.TotalCost, P.Description FROM Tbl_SaleDetail D INNER JOIN Tbl_Products P ON D.Code = P.Code WHERE HeaderID=@headerID";
             // Parameters are cleared first so the previously selected sale's headerID is not added
             // twice.
             SQL_SaleDetail.SelectParameters.Clear();
             SQL_SaleDetail.SelectParameters.Add("headerID", sSaleID);
             //update detail to show the selected sale
-            SQL_SaleDetail.SelectCommand = strHeaderSortDir;
+            SQL_SaleDetail.SelectCommand = sDetailSelectCommand;
 
             //store detail select command in viewstate for further use
-            this.ViewState["currentDetailSelectCommand"] = strHeaderSortDir;
+            this.ViewState["currentDetailSelectCommand"] = sDetailSelectCommand;
 
 
             SaleDetailGrid.DataSourceID = "SQL_SaleDetail";
@@ -420,13 +420,11 @@ namespace PelneTo.Screens
         protected void SaleHeaderGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
             //Headers Tooltip
-            string sHeaderText = "";
             // Each cell's tooltip is the header text of the column at the same index. This assumes
             // one cell per declared column.
             for (int i = 0; i <= e.Row.Cells.Count - 1; i++)
             {
-                sHeaderText = SaleHeaderGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = sHeaderText;
+                e.Row.Cells[i].ToolTip = SaleHeaderGrid.Columns[i].HeaderText;
             }
 
 
@@ -472,12 +470,10 @@ namespace PelneTo.Screens
         protected void SaleDetailGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
             //Headers Tooltip
-            string sHeaderText = "";
             // Detail cells get column header tooltips in the same way as the header grid.
             for (int i = 0; i <= e.Row.Cells.Count - 1; i++)
             {
-                sHeaderText = SaleDetailGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = sHeaderText;
+                e.Row.Cells[i].ToolTip = SaleDetailGrid.Columns[i].HeaderText;
             }
         }
 
