@@ -69,7 +69,7 @@ namespace PelneTo.Screens
                 string itemNum = tb_ItemNo.Text;
 
                 //Item's description
-                string itemDec = tb_ItemDesc.Text;
+                string itemDesc = tb_ItemDesc.Text;
 
                 //DropDownList value. It is the ID of the Customer selected
                 string selectedCustomer = dd_Customer.SelectedItem.Value;
@@ -130,11 +130,11 @@ namespace PelneTo.Screens
 
                     SQL_SaleDetail.SelectParameters.Add("productCode", itemNum); }
 
-                if (itemDec.Length > 0)
+                if (itemDesc.Length > 0)
                 {
                     //Description
                     CMD_SQLSaleDetailToSearch += "and ItemDesc like '%' + @Description + '%' ";
-                    SQL_SaleDetail.SelectParameters.Add("Description", itemDec);   }
+                    SQL_SaleDetail.SelectParameters.Add("Description", itemDesc);   }
 
                 if (dateSt.Length > 0 && dateEn.Length > 0)
                 {
@@ -307,8 +307,6 @@ namespace PelneTo.Screens
         protected void SaleDetailGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
 
-            string myToolTip = "";
-
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
                 for (int index = 0; index < e.Row.Cells.Count; index++)
@@ -316,8 +314,7 @@ namespace PelneTo.Screens
 
                     // The header of the column at the same index is used, which assumes each data
                     // cell lines up with a grid column.
-                    myToolTip = SaleDetailGrid.Columns[index].HeaderText;
-                    e.Row.Cells[index].ToolTip = myToolTip;
+                    e.Row.Cells[index].ToolTip = SaleDetailGrid.Columns[index].HeaderText;
                 }
             }
 
