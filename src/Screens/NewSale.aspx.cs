@@ -163,7 +163,7 @@ namespace PelneTo.Screens
                                 if (product.PriceList3 != null)
                                 unitcost = (decimal)(product.PriceList3);
                             }
-                            totalcost = (decimal)quantity * unitcost;
+                            totalcost = quantity * unitcost;
                             Boolean exists = false;
                             if(table.Rows.Count > 0)  // check if product is already added
                             {
@@ -424,7 +424,7 @@ namespace PelneTo.Screens
                           saledetail.Code = code;
                           saledetail.ItemNo = itemno;
                           saledetail.ItemDesc = itemdesc;
-                          saledetail.ItemQuantity = (int)quantity;
+                          saledetail.ItemQuantity = quantity;
                           saledetail.UnitCost = unitcost;
                           saledetail.TotalCost = totalcost;
                           _context5.Tbl_SaleDetail.Add(saledetail);
@@ -434,7 +434,7 @@ namespace PelneTo.Screens
                           {
                               if ((item.PhysicalAmount - quantity) >= 0)
                               {
-                                  item.QtySale += (int)quantity;
+                                  item.QtySale += quantity;
                               }
                               else
                               {
