@@ -144,9 +144,9 @@ namespace PelneTo.Screens
                         
                         if(customerorderdetail != null)
                         {
-                            foreach(var xx in customerorderdetail)
+                            foreach(var orderdetail in customerorderdetail)
                             {
-                                if(xx.ProductionOrderStatus == "Sold")
+                                if(orderdetail.ProductionOrderStatus == "Sold")
                                 {
                                     ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Some or all ordered items have been sold already');", true);
                                     return;
@@ -156,13 +156,13 @@ namespace PelneTo.Screens
                                 decimal price = (decimal)0.0;
                                 decimal totalcost = (decimal)0.0;
 
-                                if (xx.QuantityOrdered != null)
+                                if (orderdetail.QuantityOrdered != null)
                                 {
-                                    quantity = (int)xx.QuantityOrdered;
+                                    quantity = (int)orderdetail.QuantityOrdered;
                                 }
 
 
-                                var Product = mdl.Products.SingleOrDefault(p => p.ID == xx.ItemNo);
+                                var Product = mdl.Products.SingleOrDefault(p => p.ID == orderdetail.ItemNo);
                                 
                                 if (Product != null)
                                 {
@@ -215,7 +215,7 @@ namespace PelneTo.Screens
                                     totalcost = quantity * price;
                                 }
                                 
-                                table.Rows.Add(xx.CustomerOrderDetailID,xx.HeaderID, xx.ItemNo, xx.Code, xx.Description, quantity, price, totalcost);
+                                table.Rows.Add(orderdetail.CustomerOrderDetailID,orderdetail.HeaderID, orderdetail.ItemNo, orderdetail.Code, orderdetail.Description, quantity, price, totalcost);
                             }
 
                             Session["SaleFromCOTable"] = table;
@@ -388,7 +388,7 @@ namespace PelneTo.Screens
             using (Entities1 mdl = new Entities1())
             {
 
-                using (var context = mdl.Database.BeginTransaction())
+                using (var transaction = mdl.Database.BeginTransaction())
                 {
             
                 var saleid = 0;
@@ -477,7 +477,7 @@ namespace PelneTo.Screens
 
                             mdl.Tbl_SaleDetail.Add(tbl_SaleDetails);
 
-                            var ProductInventory = mdl.ProductInventories.SingleOrDefault(item => item.ItemNo == itemno && item.WarehouseID == (int?)warehouseid);
+                            var ProductInventory = mdl.ProductInventories.SingleOrDefault(item => item.ItemNo == itemno && item.WarehouseID == warehouseid);
 
                             if (ProductInventory != null)
                             {
@@ -512,7 +512,7 @@ namespace PelneTo.Screens
                         }
 
                         mdl.SaveChanges();
-                        context.Commit();
+                        transaction.Commit();
                         
                         HiddenSaleCompleted.Value = "1";
                         
@@ -525,14 +525,14 @@ namespace PelneTo.Screens
                 }
                 catch (FormatException ex)
                 {
-                    context.Rollback();
+                    transaction.Rollback();
                     Trace.Write("Error", "**Format Exception  in  btnCompleteSale_Click()**", ex);
                     Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                     ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Check Values Entered');", true);
                 }
                 catch (Exception ex)
                 {
-                    context.Rollback();
+                    transaction.Rollback();
                     Trace.Write("Error", "**Exception  in  btnCompleteSale_Click()**", ex);
                     Elmah.ErrorSignal.FromCurrentContext().Raise(ex);
                     ClientScript.RegisterStartupScript(GetType(), "myalert", "alert('Cant Complete Sale');", true);
