@@ -141,33 +141,31 @@ namespace PelneTo.Screens
         /// </summary>
         private string GetHeaderSortDirection(SortDirection sSortDirCmd)
         {
-            string status;
+            string sSortDir;
 
             if (sSortDirCmd == SortDirection.Ascending)
             {
-                status = "asc";
-                if (status == this.ViewState["HeaderSortDir"].ToString())
+                sSortDir = "asc";
+                if (sSortDir == this.ViewState["HeaderSortDir"].ToString())
                 {
-                    status = "desc";
+                    sSortDir = "desc";
                 }
             }
             else
             {
-                status = "desc";
+                sSortDir = "desc";
             }
-            this.ViewState["HeaderSortDir"] = status;
+            this.ViewState["HeaderSortDir"] = sSortDir;
 
-            return status;
+            return sSortDir;
         }
         protected void LoanHeaderGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string headertext = "";
             // Cells are paired with columns by position, so each cell's tooltip is its column's
             // header text. This depends on the row having no more cells than the grid has columns.
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                headertext = LoanHeaderGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = headertext;
+                e.Row.Cells[i].ToolTip = LoanHeaderGrid.Columns[i].HeaderText;
             }
         }
 
@@ -220,11 +218,9 @@ namespace PelneTo.Screens
 
         protected void LoanDetailGrid_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            string headertext = "";
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                headertext = LoanDetailGrid.Columns[i].HeaderText;
-                e.Row.Cells[i].ToolTip = headertext;
+                e.Row.Cells[i].ToolTip = LoanDetailGrid.Columns[i].HeaderText;
             }
         }
 
@@ -250,13 +246,13 @@ namespace PelneTo.Screens
                 string itemNo = tb_ItemNo.Text;
                 string itemDesc = tb_ItemDesc.Text;
                 string custid = dd_Customer.SelectedItem.Value;
-                int numTransferID;
-                string strTransferID = txtLoanInvoice.Text;
+                int numLoanID;
+                string strLoanID = txtLoanInvoice.Text;
                 // An invoice number that does not parse as an Int32 stops the search before any
                 // SQL is built.
                 if (txtLoanInvoice.Text.Length > 0)
                 {
-                    if (Int32.TryParse(strTransferID, out numTransferID))
+                    if (Int32.TryParse(strLoanID, out numLoanID))
                         Int32.Parse(txtLoanInvoice.Text);
 
                     else
@@ -274,10 +270,10 @@ namespace PelneTo.Screens
 
 
                 SQL_LoanHeader.SelectParameters.Clear();
-                if (strTransferID.Length > 0)
+                if (strLoanID.Length > 0)
                 {
                     sqlFilter += " AND (H.ID = @LoanID)";
-                    SQL_LoanHeader.SelectParameters.Add("LoanID", strTransferID);
+                    SQL_LoanHeader.SelectParameters.Add("LoanID", strLoanID);
                 }
                 // Both dates give an inclusive range. With only one date, the single @LoanDate
                 // parameter is a lower or an upper bound.
@@ -333,26 +329,26 @@ namespace PelneTo.Screens
                 if (lb_Employees.GetSelectedIndices().Length > 0)
                 {
                     string getIDlist = "";
-                    List<string> listWHid = new List<string>();
+                    List<string> listEmpid = new List<string>();
 
                     foreach (ListItem item in lb_Employees.Items)
                     {
                         if (item.Selected)
                         {
-                            string paramName = "empID" + listWHid.Count;
-                            listWHid.Add("@" + paramName);
+                            string paramName = "empID" + listEmpid.Count;
+                            listEmpid.Add("@" + paramName);
                             SQL_LoanHeader.SelectParameters.Add(paramName, item.Value);
                         }
                     }
 
-                    if (listWHid.Count > 1)
+                    if (listEmpid.Count > 1)
                     {
-                        getIDlist = string.Join(", ", listWHid);
+                        getIDlist = string.Join(", ", listEmpid);
                         sqlFilter += string.Format(" AND ( EmployeeID IN ({0}) )", getIDlist);
                     }
                     else
                     {
-                        sqlFilter += string.Format(" AND (EmployeeID IN ({0}) )", listWHid[0].ToString());
+                        sqlFilter += string.Format(" AND (EmployeeID IN ({0}) )", listEmpid[0].ToString());
                     }
                 }
             
