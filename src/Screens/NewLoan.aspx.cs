@@ -51,7 +51,7 @@ namespace PelneTo.Screens
         {
             try
             {
-                int QuantitySold = 0;
+                int quantity = 0;
                 var code = "";
                 decimal unitcost = 0.0M;
                 decimal totalcost = 0.0M;
@@ -97,8 +97,8 @@ namespace PelneTo.Screens
                     return;
                 }
                
-                QuantitySold = int.Parse(tb_ItemQuantity.Text);
-                if (QuantitySold <= 0)
+                quantity = int.Parse(tb_ItemQuantity.Text);
+                if (quantity <= 0)
                 {
                     ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Enter valid Quantity');", true);
                     return;
@@ -119,7 +119,7 @@ namespace PelneTo.Screens
                         if(prodinv !=null)
                         {
                             var physicalquantity = prodinv.PhysicalAmount - prodinv.QtyReservedForSale;
-                            if((physicalquantity-QuantitySold)<0)
+                            if((physicalquantity-quantity)<0)
                             {
                                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Entered quantity is not available in selected Warehouse');", true);
                                 return;
@@ -168,7 +168,7 @@ namespace PelneTo.Screens
                                 unitcost = product.PriceList3.Value;
                             }   
                         }  
-                        totalcost = QuantitySold * unitcost;
+                        totalcost = quantity * unitcost;
 
                         var itemfound = false;
                         if(table.Rows.Count>0)
@@ -185,7 +185,7 @@ namespace PelneTo.Screens
                         }
                         if (!itemfound)
                         {
-                            table.Rows.Add(product.ID, code, product.Description, QuantitySold, unitcost, totalcost);
+                            table.Rows.Add(product.ID, code, product.Description, quantity, unitcost, totalcost);
                         }
                         Session["LoanTable"] = table;
                         txtCode.Text = "";
@@ -376,13 +376,13 @@ namespace PelneTo.Screens
                             loandetail.TotalCost = totalcost;
                             loandetail.Status = "SentOnLoan";
                             context.LoanDetails.Add(loandetail);
-                            var product = context.ProductInventories.SingleOrDefault(item => item.ItemNo == itemno && item.WarehouseID == warehouseid);
-                            if (product !=null)
+                            var prodinv = context.ProductInventories.SingleOrDefault(item => item.ItemNo == itemno && item.WarehouseID == warehouseid);
+                            if (prodinv !=null)
                             {
-                                var physicalquantity = product.PhysicalAmount - product.QtyReservedForSale;
+                                var physicalquantity = prodinv.PhysicalAmount - prodinv.QtyReservedForSale;
                                 if ((physicalquantity - quantity) >= 0)
                                 {
-                                    product.QtyAdjust = product.QtyAdjust - quantity;
+                                    prodinv.QtyAdjust = prodinv.QtyAdjust - quantity;
                                 }
                                 else
                                 {
