@@ -199,10 +199,10 @@ public partial class Returns : System.Web.UI.Page
                 dd_Customer.SelectedValue = "0";
                 txtReturnInvoice.Text = "";
             }
-            catch (Exception a)
+            catch (Exception ex)
             {
-                Trace.Write("Error", "**Exception  in  btn_Search_Click()**", a);
-                ErrorSignal.FromCurrentContext().Raise(a);
+                Trace.Write("Error", "**Exception  in  btn_Search_Click()**", ex);
+                ErrorSignal.FromCurrentContext().Raise(ex);
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error Searching');", true);
             }
 
@@ -277,7 +277,8 @@ public partial class Returns : System.Web.UI.Page
 
 	/// <summary>
 	/// Toggles on repeated ascending requests: stored "asc" plus an ascending request gives "desc",
-	/// anything else gives "asc". Both grids use this method, so they share one stored direction.
+	/// any other ascending request gives "asc", and a descending request gives "desc". Both grids
+	/// use this method, so they share one stored direction.
 	/// </summary>
 	private string GetHeaderSortDirection (SortDirection sSortDirCmd)
 	{
@@ -303,13 +304,11 @@ public partial class Returns : System.Web.UI.Page
 	protected void ReturnHeaderGrid_RowDataBound(object sender, GridViewRowEventArgs e)
 	{
 		// loop through table cells in this row and apply tooltips
-		string _strColName = "";
 		// Columns are indexed by cell position, so every rendered cell needs a matching declared
 		// column.
 		for (int _i = 0; _i < e.Row.Cells.Count; _i++)
 		{
-			_strColName = ReturnHeaderGrid.Columns[_i].HeaderText;
-			e.Row.Cells[_i].ToolTip = _strColName;
+			e.Row.Cells[_i].ToolTip = ReturnHeaderGrid.Columns[_i].HeaderText;
 		}
 	}
 
@@ -358,12 +357,10 @@ public partial class Returns : System.Web.UI.Page
 	protected void ReturnDetailGrid_RowDataBound(object sender, GridViewRowEventArgs e)
 	{
 		// loop through table cells in this row and apply tooltips
-		string _strColName = "";
 		// Same rule as the header grid: each cell needs a declared column at the same index.
 		for (int _i = 0; _i < e.Row.Cells.Count; _i++)
 		{
-			_strColName = ReturnDetailGrid.Columns[_i].HeaderText;
-			e.Row.Cells[_i].ToolTip = _strColName;
+			e.Row.Cells[_i].ToolTip = ReturnDetailGrid.Columns[_i].HeaderText;
 		}
 	}
 
