@@ -81,10 +81,10 @@ namespace PelneTo.Screens
                 DetailsGrid.DataSource = table;
                 DetailsGrid.DataBind();
             }
-            catch (Exception a)
+            catch (Exception ex)
             {
-                Trace.Write("Error", "**Exception  in  btn_AddItem_Click()**", a);
-                ErrorSignal.FromCurrentContext().Raise(a);
+                Trace.Write("Error", "**Exception  in  btn_AddItem_Click()**", ex);
+                ErrorSignal.FromCurrentContext().Raise(ex);
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error adding items');", true);
             }
         }
@@ -217,12 +217,12 @@ namespace PelneTo.Screens
                         receiveditems = true;
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Items entered as Received');", true);
                     }
-                    catch (Exception a)
+                    catch (Exception ex)
                     {
                         // Also undoes the header saved before the loop.
                         trans.Rollback();
-                        Trace.Write("Error", "**Exception  in  btnReceiveItems_Click()**", a);
-                        ErrorSignal.FromCurrentContext().Raise(a);
+                        Trace.Write("Error", "**Exception  in  btnReceiveItems_Click()**", ex);
+                        ErrorSignal.FromCurrentContext().Raise(ex);
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error Receiving Items');", true);
                     }
                 }
@@ -241,10 +241,10 @@ namespace PelneTo.Screens
                 DetailsGrid.DataSource = "";
                 DetailsGrid.DataBind();
             }
-            catch (Exception a)
+            catch (Exception ex)
             {
-                Trace.Write("Error", "**Exception  in  DDProductionOrderNumber_SelectedIndexChanged()**", a);
-                ErrorSignal.FromCurrentContext().Raise(a);
+                Trace.Write("Error", "**Exception  in  DDProductionOrderNumber_SelectedIndexChanged()**", ex);
+                ErrorSignal.FromCurrentContext().Raise(ex);
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Error selecting PO Number');", true);
             }
         }        
