@@ -190,7 +190,6 @@ namespace PelneTo.Screens
         protected void TransferHeaderGrid_SelectedIndexChanged(object sender, EventArgs e)
         {
 
-            GridViewRow GVR = TransferHeaderGrid.SelectedRow;
             string sHeaderID = TransferHeaderGrid.SelectedDataKey.Value.ToString();
 
             string sCmd = "SELECT D.ID, D.HeaderID, D.ItemNo,D.Code, D.ItemDesc, D.ItemQuantity, D.UnitCost, D.TotalCost FROM Tbl_TransferDetail D WHERE HeaderID=@HeaderID";

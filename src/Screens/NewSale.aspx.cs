@@ -56,7 +56,6 @@ namespace PelneTo.Screens
             try
             {
                 int quantity = 0;
-                string itemdesc = "";
                 string code = "", pricelist;
                 decimal unitcost = (decimal)0.0;
                 decimal totalcost = (decimal)0.0;

@@ -284,8 +284,6 @@ namespace PelneTo.Screens
                     foreach (var productiondetail in productionorderdetails)
                     {
                         productid = productiondetail.ItemNo;
-                        string productCode = productiondetail.Code;
-                        string productDescription = productiondetail.Description;
                         // Lines with no ordered quantity add nothing.
                         if (productiondetail.QuantityOrdered != null)
                         {
